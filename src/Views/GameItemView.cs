@@ -1,0 +1,86 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using RENNOTIA.Town.Services;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Zenject;
+
+namespace RENNOTIA.Town.Views
+{
+    /// <summary>
+    /// List entry for one game with its name and thumbnail; clicks go to the listener set through
+    /// SetListener.
+    /// </summary>
+    public class GameItemView : MonoBehaviour
+    {
+        public Button ThumbnailButton;
+
+        public Text NameText;
+        
+        public int InteractiveId;
+
+        private Action<GameItemView> _listener;
+            
+        private CoroutineService _coroutineService;
+
+        [Inject]
+        private void Construct(CoroutineService coroutineService)
+        {
+            _coroutineService = coroutineService;
+            // The click is wired here at injection, so a pooled instance is subscribed only once
+            // however often it is reused.
+            ThumbnailButton.onClick.AddListener(OnClicked);
+        }
+
+        public void OnClicked()
+        {
+            // Clicks made before SetListener is called are ignored.
+            if (_listener != null)
+            {
+                _listener(this);
+            }
+        }
+        
+        public void SetImage(Texture2D texture)
+        {
+            var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+            ThumbnailButton.image.overrideSprite = sprite;
+        }
+        
+        /// <summary>
+        /// Runs on CoroutineService rather than this object, so the download still continues if
+        /// this item is deactivated, for example when returned to the pool.
+        /// </summary>
+        public void LoadImage(string path)
+        {
+            _coroutineService.StartCoroutine(LoadImageAsync(path));
+        }
+
+        private IEnumerator LoadImageAsync(string path)
+        {
+            WWW payload = new WWW(path);
+            yield return payload;
+            // A failed download leaves the previous image unchanged.
+            if (string.IsNullOrEmpty(payload.error))
+            {
+                SetImage(payload.texture);
+            }
+        }
+
+        public void SetName(string name)
+        {
+            NameText.text = name;
+        }
+        
+        public void SetListener(Action<GameItemView> listener)
+        {
+            _listener = listener;
+        }
+    
+        public class Pool : MonoMemoryPool<GameItemView>
+        {
+        }
+    }
+}

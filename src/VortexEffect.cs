@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[ExecuteInEditMode, AddComponentMenu("Image Effects/Vortex")]
+public class VortexEffect : ImageEffectBase {
+	/// <summary>
+	/// Default radius of 0.4 is wider than the twirl's 0.3; values are read every frame.
+	/// </summary>
+	public Vector2 radius = new Vector2(0.4f, 0.4f);
+	public float angle = 50;
+	public Vector2 center = new Vector2(0.5f, 0.5f);
+
+	void OnRenderImage (RenderTexture source, RenderTexture destination) {
+		ImageEffects.RenderDistortion (material, source, destination, angle, center, radius);
+	}
+}

@@ -1,0 +1,36 @@
+using NodeCanvas.Framework;
+using ParadoxNotion.Design;
+
+namespace RENNOTIA.Town.WaterSquare
+{
+    /// <summary>
+    /// Shows the basket prop and finishes at once.
+    /// </summary>
+    [Category("WaterSquare")]
+    public class WaterSquareBasketAction : ActionTask<WaterSquareGameControllerSlam>
+    {
+        protected override string OnInit()
+        {
+            return null;
+        }
+
+        protected override void OnExecute()
+        {
+            agent.ShowBasket();
+            
+            EndAction(true);
+        }
+
+        protected override void OnUpdate()
+        {
+        }
+
+        protected override void OnStop()
+        {
+        }
+
+        protected override void OnPause()
+        {
+        }
+    }
+}
