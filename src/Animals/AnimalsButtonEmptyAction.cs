@@ -1,6 +1,6 @@
 namespace RENNOTIA.Town.Animals
 {
-    using NodeCanvas.Framework;
+    using global::NodeCanvas.Framework;
     using ParadoxNotion.Design;
     
     [Category("Animals")]

@@ -5,7 +5,6 @@ using HedgehogTeam.EasyTouch;
 using Newtonsoft.Json;
 using NodeCanvas.StateMachines;
 using RENNOTIA.Town.Games;
-using RENNOTIA.Town.Network;
 using RENNOTIA.Town.Services;
 using RENNOTIA.Town.Utils;
 using RENNOTIA.Town.VoidAR;

@@ -1,7 +1,7 @@
 using RENNOTIA.Town.Common;
 using RENNOTIA.Town.Presenters;
 using RENNOTIA.Town.Services;
-using RENNOTIA.Town.Signals.ScanSignals;
+using static RENNOTIA.Town.Signals.ScanSignals;
 using RENNOTIA.Town.Vuforia;
 using Vuforia;
 using Zenject;

@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using DG.Tweening;
-using RENNOTIA.Town.Utilities.Helpers;
 
 namespace RENNOTIA.Town.CreationLegend
 {

@@ -35,7 +35,7 @@ namespace RENNOTIA.Town.CreationLegend
         [SerializeField] private GameObject _gameViewUI;
         [SerializeField] private double _longitude;
         [SerializeField] private double _latitude;
-        [SerializeField] private GyroCamera _gyroCamera;
+        [SerializeField] private GyroCamera2 _gyroCamera;
         private IGyroTagService _gyroTagService;
         private float _distance;
         [SerializeField] private VoidARCamera _voidArCamera;

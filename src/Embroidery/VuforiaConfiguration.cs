@@ -21,7 +21,7 @@ namespace RENNOTIA.Town.Embroidery
 
         private void Awake()
         {
-            var vuforiaBehaviour = FindObjectOfType<Vuforia.VuforiaBehaviour>();
+            var vuforiaBehaviour = FindObjectOfType<global::Vuforia.VuforiaBehaviour>();
             vuforiaBehaviour.enabled = true;
             _vuforiaCamera = vuforiaBehaviour.GetComponent<Camera>();
             _vuforiaCamera.clearFlags = CameraClearFlags.SolidColor;

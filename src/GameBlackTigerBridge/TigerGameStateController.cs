@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using RENNOTIA.Town.VoidAR;
 
 namespace RENNOTIA.Town.GameBlackTigerBridge
 {
@@ -33,7 +34,7 @@ namespace RENNOTIA.Town.GameBlackTigerBridge
         /// 无标识跟踪
         /// </summary>
         [SerializeField]
-        private TigerMarkerlessTracking _tigerMarkerlessTracking;
+        private VoidARMarkerlessTracking _tigerMarkerlessTracking;
 
         /// <summary>
         /// 摄像机

@@ -2,7 +2,6 @@ using System.Collections;
 using DG.Tweening;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
-using RENNOTIA.Town.FarmToTable;
 using UnityEngine;
 using UnityEngine.UI;
 

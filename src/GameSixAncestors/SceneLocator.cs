@@ -26,7 +26,7 @@ namespace RENNOTIA.Town.GameSixAncestors
             sceneLatitude = latitude;
 
             // 相机开始陀螺仪
-            var camera = _camera.GetComponent<GyroCamera>();
+            var camera = _camera.GetComponent<GyroCamera2>();
             camera.SetGyroEnable(true);
 
             if (_updateRoot != null && _updateRoot != null)

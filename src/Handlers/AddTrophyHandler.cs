@@ -1,4 +1,3 @@
-using RENNOTIA.Town.Models;
 using RENNOTIA.Town.Services;
 using Newtonsoft.Json;
 using UnityEngine;

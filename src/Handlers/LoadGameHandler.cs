@@ -1,5 +1,4 @@
 using RENNOTIA.Town.Common;
-using RENNOTIA.Town.Models;
 using RENNOTIA.Town.Services;
 using Newtonsoft.Json;
 using UnityEngine;

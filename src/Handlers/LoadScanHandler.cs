@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using RENNOTIA.Town.Common;
-using RENNOTIA.Town.Models;
 using RENNOTIA.Town.Services;
 using UnityEngine;
 

@@ -3,8 +3,8 @@ using RENNOTIA.Town.Controllers;
 using RENNOTIA.Town.Games;
 using RENNOTIA.Town.Presenters;
 using RENNOTIA.Town.Services;
-using RENNOTIA.Town.Signals.GameSignals;
-using RENNOTIA.Town.Signals.SceneSignals;
+using static RENNOTIA.Town.Signals.GameSignals;
+using static RENNOTIA.Town.Signals.SceneSignals;
 using RENNOTIA.Town.UI;
 using RENNOTIA.Town.VoidAR;
 using UnityEngine;
@@ -54,6 +54,7 @@ namespace RENNOTIA.Town.Installers
             // by UIRoot, "Canvas" by default.
             Container.Bind<IGamePresenter>().To<GamePresenter>()
                 .FromComponentInNewPrefabResource(Setting.GamePresenterPath).UnderTransformGroup(Setting.UIRoot).AsSingle();
+            Container.Bind<IGyroTagService>().To<GyroTagService>().AsSingle();
             Container.BindInterfacesAndSelfTo<GameController>().AsSingle();
             // Exit signals call GameController's handler, so Exit must be declared first, as it is
             // just above.
@@ -78,6 +79,7 @@ namespace RENNOTIA.Town.Installers
             }
 
             Container.Bind<VoidARAgent>().ToSelf().AsSingle();
+            Container.Bind<VoidARCamera>().FromComponentInHierarchy().AsSingle();
         }
 
         private void InstallSceneService()

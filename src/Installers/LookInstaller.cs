@@ -5,10 +5,10 @@ using RENNOTIA.Town.VoidAR;
 using RENNOTIA.Town.Common;
 using RENNOTIA.Town.Presenters;
 using RENNOTIA.Town.Services;
-using RENNOTIA.Town.Signals.SceneSignals;
+using static RENNOTIA.Town.Signals.SceneSignals;
 using RENNOTIA.Town.UI;
 using RENNOTIA.Town.Controllers;
-using RENNOTIA.Town.Signals.LookSignals;
+using static RENNOTIA.Town.Signals.LookSignals;
 
 namespace RENNOTIA.Town.Installers
 {

@@ -5,9 +5,9 @@ using RENNOTIA.Town.VoidAR;
 using RENNOTIA.Town.Common;
 using RENNOTIA.Town.UI;
 using RENNOTIA.Town.Services;
-using RENNOTIA.Town.Signals.SceneSignals;
+using static RENNOTIA.Town.Signals.SceneSignals;
 using RENNOTIA.Town.Controllers;
-using RENNOTIA.Town.Signals.PhotoSignals;
+using static RENNOTIA.Town.Signals.PhotoSignals;
 using RENNOTIA.Town.Views;
 
 namespace RENNOTIA.Town.Installers

@@ -2,9 +2,9 @@ using System;
 using Zenject;
 using RENNOTIA.Town.Presenters;
 using RENNOTIA.Town.Services;
-using RENNOTIA.Town.Signals.SceneSignals;
+using static RENNOTIA.Town.Signals.SceneSignals;
 using RENNOTIA.Town.Controllers;
-using RENNOTIA.Town.Signals.ScanSignals;
+using static RENNOTIA.Town.Signals.ScanSignals;
 using RENNOTIA.Town.Views;
 using RENNOTIA.Town.Games;
 

@@ -25,7 +25,8 @@ namespace RENNOTIA.Town.Installers
             // The test presenter is placed under the object named GameUIRoot, created by Zenject
             // if it does not exist.
             this.Container.Bind<GameTestPresenter>().ToSelf().FromComponentInNewPrefabResource(GamePresenterPath).UnderTransformGroup(GameUIRoot).AsSingle();
-            this.Container.BindInterfacesAndSelfTo<TestController>().AsSingle();
+            this.Container.Bind<UnityEngine.Canvas>().WithId("Main").FromComponentInHierarchy().AsSingle();
+            this.Container.BindInterfacesAndSelfTo<TestController>().FromComponentInHierarchy().AsSingle();
         }
 
         private void InstallAR()
@@ -43,6 +44,7 @@ namespace RENNOTIA.Town.Installers
                 this.Container.Bind<IVoidARService>().To<VoidARServiceDefault>().AsSingle();
             }
             this.Container.Bind<VoidARAgent>().ToSelf().AsSingle();
+            this.Container.Bind<VoidARCamera>().FromComponentInHierarchy().AsSingle();
         }
     }
 }

@@ -23,7 +23,7 @@ namespace RENNOTIA.Town.LizhiBridge
         public GameObject SceneRoot;
         public GameObject TrackerManager;
 
-        public NodeCanvas.StateMachines.FSMOwner FSMController;
+        public global::NodeCanvas.StateMachines.FSMOwner FSMController;
         public PlayableDirector PlayableDirector;
         public AudioSource BGMAudioSource;
 

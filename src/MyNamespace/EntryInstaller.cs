@@ -2,11 +2,11 @@ using System;
 using RENNOTIA.Town.Controllers;
 using RENNOTIA.Town.Presenters;
 using RENNOTIA.Town.Services;
-using RENNOTIA.Town.Signals.ScanSignals;
+using static RENNOTIA.Town.Signals.ScanSignals;
 using RENNOTIA.Town.Common;
 using RENNOTIA.Town.Handlers;
 using Zenject;
-using RENNOTIA.Town.Signals.SceneSignals;
+using static RENNOTIA.Town.Signals.SceneSignals;
 using UnityEngine;
 
 namespace MyNamespace

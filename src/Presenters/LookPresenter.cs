@@ -5,7 +5,7 @@ using Zenject;
 using RENNOTIA.Town.Common;
 using RENNOTIA.Town.Services;
 using Vuforia;
-using RENNOTIA.Town.Signals.LookSignals;
+using static RENNOTIA.Town.Signals.LookSignals;
 using RENNOTIA.Town.UI;
 
 namespace RENNOTIA.Town.Presenters

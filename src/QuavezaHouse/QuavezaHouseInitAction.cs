@@ -1,6 +1,5 @@
 using DG.Tweening;
 using NodeCanvas.Framework;
-using NodeCanvas.Variables;
 using ParadoxNotion;
 using ParadoxNotion.Design;
 using RENNOTIA.Town.Games;

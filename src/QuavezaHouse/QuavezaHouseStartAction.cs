@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using NodeCanvas.Framework;
-using NodeCanvas.Variables;
 using ParadoxNotion;
 using ParadoxNotion.Design;
 using RENNOTIA.Town.Games;

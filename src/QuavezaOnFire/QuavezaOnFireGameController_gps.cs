@@ -38,7 +38,7 @@ namespace RENNOTIA.Town.QuavezaOnFire
         private double _latitude;
 
         [SerializeField]
-        private GyroCamera _gyroCamera;
+        private GyroCamera2 _gyroCamera;
 
         private IGyroTagService _gyroTagService;
 

@@ -40,7 +40,7 @@ namespace RENNOTIA.Town.Services
             Vector2 to = new Vector2((float)targetLongitude, (float)targetLatitude);
             Vector2 normal = (to - from).normalized;
 
-            double realDistance = _nativeService.GetDistanceBetweenTwoPoint(selfLongitude, selfLatitude, targetLongitude, targetLatitude);
+            double realDistance = _nativeService.GetDistanceBetweenTwoPoint(selfLatitude, selfLongitude, targetLatitude, targetLongitude);
             Vector2 unityPoint = normal * (float)realDistance;
             Vector3 finalPoint = new Vector3(unityPoint.x, 0.0f, unityPoint.y);
             distance = (float)realDistance;

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using UnityEngine;
 using Zenject;
-using RENNOTIA.Town.Function;
 using RENNOTIA.Town.Common;
 
 namespace RENNOTIA.Town.Services

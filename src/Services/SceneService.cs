@@ -3,7 +3,6 @@ using System.Collections;
 using Zenject;
 using RENNOTIA.Town.Utils;
 using RENNOTIA.Town.Signals;
-using RENNOTIA.Town.Config;
 using System.Collections.Generic;
 
 namespace RENNOTIA.Town.Services

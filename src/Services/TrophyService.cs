@@ -36,6 +36,7 @@ namespace RENNOTIA.Town.Services
         /// </summary>
         public void AddTrophy(int trophyId)
         {
+            Load();
             if (!_trophies.Contains(trophyId))
             {
                 _trophies.Add(trophyId);

@@ -6,7 +6,6 @@ using DG.Tweening;
 using UnityEngine;
 
 using NodeCanvas.StateMachines;
-using Sirenix.OdinInspector;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using Zenject;
 using System;
 using UnityEngine.UI;
 using RENNOTIA.Town.Games;
-using RENNOTIA.Town.Games.Misc;
 using System.IO;
 
 namespace RENNOTIA.Town.UI

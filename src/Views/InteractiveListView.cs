@@ -216,7 +216,7 @@ namespace RENNOTIA.Town.Views
                 {
                     continue;
                 }
-                if (interactiveItem.InteractiveType != (int)ActivateType.Game)
+                if (interactiveItem.InteractiveType != (int)InteractiveType.Game)
                 {
                     continue;
                 }
@@ -274,7 +274,7 @@ namespace RENNOTIA.Town.Views
                     continue;
                 }
                 // Fragment views come from activities of the Discover type.
-                if (interactiveItem.InteractiveType != (int)ActivateType.Discover)
+                if (interactiveItem.InteractiveType != (int)InteractiveType.Discover)
                 {
                     continue;
                 }
@@ -336,7 +336,7 @@ namespace RENNOTIA.Town.Views
                 {
                     continue;
                 }
-                if (interactiveItem.InteractiveType != (int)ActivateType.Video)
+                if (interactiveItem.InteractiveType != (int)InteractiveType.Video)
                 {
                     continue;
                 }

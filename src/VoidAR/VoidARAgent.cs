@@ -152,9 +152,9 @@ namespace RENNOTIA.Town.VoidAR
             _markerType = markerType - 1;
             float x = 0, y = 0;
 
-            // Screen.height / Screen.width is integer division, so factor is a whole number: a
-            // 1080x2340 screen gives 2, which exceeds 1.8, while 1080x1920 gives 1.
-            float factor = Screen.height / Screen.width;
+            // A tall screen such as 1080x2340 (about 2.17) exceeds 1.8, while 1080x1920 (1.78)
+            // does not.
+            float factor = (float)Screen.height / Screen.width;
             if (factor > 1.8f)
             {
                 _screenFactor = 2.5f;

@@ -13,7 +13,7 @@ namespace RENNOTIA.Town.WaterSquare
     using UnityEngine;
     using UnityEngine.Playables;
     using UnityEngine.UI;
-    using NodeCanvas.StateMachines;
+    using global::NodeCanvas.StateMachines;
 
     /// <summary>
     /// Drives the well story: the NodeCanvas state machine calls the public steps, and this class

@@ -2,7 +2,6 @@ using DG.Tweening;
 
 using UnityEngine;
 
-using BrokenVector.LowPolyFencePack;
 
 namespace RENNOTIA.Town.ZhuluoBridge
 {

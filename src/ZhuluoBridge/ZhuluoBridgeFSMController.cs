@@ -53,7 +53,7 @@ namespace RENNOTIA.Town.ZhuluoBridge
         [SerializeField]
         private GameObject _billboardPage;
 
-        public NodeCanvas.StateMachines.FSMOwner FSMController;
+        public global::NodeCanvas.StateMachines.FSMOwner FSMController;
 
         /// <summary>
         /// 根节点

@@ -1,0 +1,73 @@
+// Test helper: a data folder for the shell stand-in, the program started on it by the host's Player, and what it logged.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using RENNOTIA.Town.Services;
+using Town.Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Town.Tests
+{
+    public sealed class World : IDisposable
+    {
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "town-test-" + Guid.NewGuid().ToString("N"));
+        public readonly List<string> Logs = new List<string>();
+        public Player Player;
+
+        public World()
+        {
+            Directory.CreateDirectory(Dir);
+            Application.logMessageReceived += OnLog;
+        }
+
+        private void OnLog(string condition, string stackTrace, LogType type) { Logs.Add(type + ": " + condition); }
+
+        public World Config(string name, string json) { return File("config/" + name + ".json", json); }
+
+        public World File(string relativePath, string content)
+        {
+            var path = Path.Combine(Dir, relativePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            System.IO.File.WriteAllText(path, content);
+            return this;
+        }
+
+        public string Persistent(string relativePath) { return Path.Combine(Dir, "persistent", relativePath); }
+
+        public World Start(string scene = "Entry")
+        {
+            // The scene back stack and source data are static in SceneService: each test starts from a fresh app.
+            var type = typeof(SceneService);
+            ((Stack<string>)type.GetField("_sceneStack", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            type.GetField("_currentScene", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "Entry");
+            type.GetField("_sourceData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
+            Player = new Player(Dir, scene);
+            return this;
+        }
+
+        public World Input(params string[] lines)
+        {
+            foreach (var line in lines) Player.Input(line);
+            return this;
+        }
+
+        public static string Command(int code, string data) { return Newtonsoft.Json.JsonConvert.SerializeObject(new { Code = code, Data = data }); }
+
+        public List<string> ShellCalls { get { return NativeShell.AndroidPlugin.Calls; } }
+        public bool Logged(string fragment) { return Logs.Any(l => l.Contains(fragment)); }
+        public string ActiveScene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+        public string SourceData { get { return new SceneService(null, null, null, null, null).SourceData; } }
+
+        public void Dispose()
+        {
+            Player?.Quit();
+            Application.logMessageReceived -= OnLog;
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
+        }
+    }
+}
