@@ -56,6 +56,22 @@ namespace Town.Tests
             return this;
         }
 
+        /// <summary>Configs and a placeholder bundle for one game (interactive 12, project 7) whose root component is the given type;
+        /// further lines name children of the prefab with their components ("Child/Path=Full.Type.Name").</summary>
+        public World Game(string rootType, params string[] prefabLines)
+        {
+            File("project-id", "7");
+            Config("Interactive", "[{\"Id\":12,\"Name\":\"Game\",\"ResourceId\":3}]");
+            Config("Game", "[{\"Id\":3,\"FileName\":\"game.bundle\"}]");
+            return File("persistent/projects/project_7/game/game.bundle", rootType + "\n" + string.Join("\n", prefabLines));
+        }
+
+        /// <summary>The shell's LoadGame command for the game set up by Game(...).</summary>
+        public World LoadGame() { return Input(Command(3, "{\"InteractiveId\":12}")); }
+
+        /// <summary>Errors and exceptions logged so far.</summary>
+        public List<string> Errors { get { return Logs.Where(l => l.StartsWith("Error") || l.StartsWith("Exception")).ToList(); } }
+
         public static string Command(int code, string data) { return Newtonsoft.Json.JsonConvert.SerializeObject(new { Code = code, Data = data }); }
 
         public List<string> ShellCalls { get { return NativeShell.AndroidPlugin.Calls; } }

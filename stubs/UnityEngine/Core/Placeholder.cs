@@ -1,6 +1,7 @@
 // Stand-in for Unity's serialized assets: engine assets are not written, so a prefab, a scene object or a bundle's
 // main asset is a blank placeholder carrying the named component, its null serialized fields filled with blank
-// children (or blank assets) named after the field, a few levels deep; arrays and lists stay empty.
+// children (or blank assets) named after the field (a child of that name already there is used), a few levels deep;
+// arrays and lists stay empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,6 +21,28 @@ namespace UnityEngine
         {
             var go = new GameObject(name, true);
             foreach (var t in components) Fill(go.AddComponent(t), Depth);
+            return go;
+        }
+
+        /// <summary>A prefab asset whose children are described first ("Child/Path" with its component types), then every
+        /// component's null serialized fields are filled.</summary>
+        public static GameObject Create(Type rootType, IEnumerable<KeyValuePair<string, Type[]>> children)
+        {
+            var go = new GameObject(rootType.Name, true);
+            var added = new List<Component> { go.AddComponent(rootType) };
+            foreach (var child in children)
+            {
+                var t = go.transform;
+                foreach (var name in child.Key.Split('/'))
+                {
+                    var next = t.Find(name);
+                    if (next == null) { next = new GameObject(name, true).transform; next.SetParent(t, false); }
+                    t = next;
+                }
+                foreach (var type in child.Value)
+                    if (t.gameObject.GetComponent(type) == null) added.Add(t.gameObject.AddComponent(type));
+            }
+            foreach (var c in added) Fill(c, Depth);
             return go;
         }
 
@@ -81,10 +104,12 @@ namespace UnityEngine
                 if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 {
                     if (owner == null) return null;
-                    var child = new GameObject(name, true);
-                    child.transform.SetParent(owner.transform, false);
+                    var existing = owner.transform.Find(name);
+                    var child = existing != null ? existing.gameObject : new GameObject(name, true);
+                    if (existing == null) child.transform.SetParent(owner.transform, false);
                     if (type == typeof(GameObject)) return child;
                     if (typeof(Transform).IsAssignableFrom(type)) return child.transform;
+                    if (existing != null && child.GetComponent(type) != null) return child.GetComponent(type);
                     var c = child.AddComponent(type);
                     Fill(c, depth - 1);
                     return c;

@@ -53,26 +53,10 @@ namespace UnityEngine
             var type = Placeholder.FindType(typeName);
             if (type == null) Debug.LogError("The AssetBundle '" + path + "' names an unknown root component: " + typeName);
             var bundle = new AssetBundle { _path = path, name = Path.GetFileName(path) };
-            var root = type == null ? new GameObject(bundle.name, true) : Placeholder.Create(type);
             // Further lines describe the prefab's children: "Child/Path" or "Child/Path=Full.Type.Name,Other.Type".
-            foreach (var line in lines.Skip(1))
-            {
-                var parts = line.Split('=');
-                var t = root.transform;
-                foreach (var name in parts[0].Split('/'))
-                {
-                    var next = t.Find(name);
-                    if (next == null) { next = new GameObject(name, true).transform; next.SetParent(t, false); }
-                    t = next;
-                }
-                if (parts.Length < 2) continue;
-                foreach (var componentName in parts[1].Split(','))
-                {
-                    var componentType = Placeholder.FindType(componentName.Trim());
-                    if (componentType == null) Debug.LogError("The AssetBundle '" + path + "' names an unknown component: " + componentName);
-                    else if (t.gameObject.GetComponent(componentType) == null) Placeholder.Fill(t.gameObject.AddComponent(componentType), Placeholder.Depth);
-                }
-            }
+            var children = lines.Skip(1).Select(line => line.Split('=')).Select(parts => new KeyValuePair<string, Type[]>(parts[0],
+                parts.Length < 2 ? new Type[0] : parts[1].Split(',').Select(n => Placeholder.FindType(n.Trim())).Where(t => t != null).ToArray()));
+            var root = type == null ? new GameObject(bundle.name, true) : Placeholder.Create(type, children.ToList());
             bundle.mainAsset = root;
             _loaded.Add(bundle);
             return bundle;
