@@ -22,6 +22,22 @@ namespace Town.Host
                 new SceneObject("SceneContext", typeof(SceneContext), typeof(GameInstaller)),
                 new SceneObject("ARCamera", typeof(Camera), typeof(VoidARCamera)) { Setup = AddBackground },
                 new SceneObject("Canvas", typeof(Canvas)));
+            SceneManager.Register("Scan",
+                new SceneObject("SceneContext", typeof(SceneContext), typeof(ScanInstaller)),
+                new SceneObject("ARCamera", typeof(Vuforia.VuforiaBehaviour)),
+                new SceneObject("ScanPresenter", typeof(RENNOTIA.Town.Presenters.ScanPresenter)));
+            SceneManager.Register("Photo",
+                new SceneObject("SceneContext", typeof(SceneContext), typeof(PhotoInstaller)),
+                new SceneObject("PhotoPresenter", typeof(RENNOTIA.Town.Presenters.PhotoPresenter)),
+                new SceneObject("ARCamera", typeof(Camera), typeof(VoidARCamera)) { Setup = AddBackground },
+                new SceneObject("Canvas", typeof(Canvas)));
+            // The gyro camera under GyroCameraPresenter's object is also the AR camera.
+            SceneManager.Register("Look",
+                new SceneObject("SceneContext", typeof(SceneContext), typeof(LookInstaller)),
+                new SceneObject("Camera", typeof(RENNOTIA.Town.Presenters.GyroCameraPresenter))
+                {
+                    Setup = go => go.GetComponent<RENNOTIA.Town.Presenters.GyroCameraPresenter>().GyroCamera2.gameObject.AddComponent<Vuforia.VuforiaBehaviour>()
+                });
             SceneManager.Register("Test",
                 new SceneObject("SceneContext", typeof(SceneContext), typeof(TestInstaller)),
                 new SceneObject("ARCamera", typeof(Camera), typeof(VoidARCamera)) { Setup = AddBackground },

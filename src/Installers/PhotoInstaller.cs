@@ -9,6 +9,7 @@ using static RENNOTIA.Town.Signals.SceneSignals;
 using RENNOTIA.Town.Controllers;
 using static RENNOTIA.Town.Signals.PhotoSignals;
 using RENNOTIA.Town.Views;
+using RENNOTIA.Town.Presenters;
 
 namespace RENNOTIA.Town.Installers
 {
@@ -39,6 +40,8 @@ namespace RENNOTIA.Town.Installers
             this.Container.BindSignal<string, string, ShareSociality>().To<PhotoController>(x => x.HandleShareSocialitySignal).AsSingle();
             this.Container.BindSignal<Exit>().To<PhotoController>(x => x.HandleExitSignal).AsSingle();
             this.Container.BindInterfacesAndSelfTo<PhotoController>().AsSingle();
+            // The photo presenter is an object of the scene itself, not a prefab.
+            this.Container.Bind<IPhotoPresenter>().To<PhotoPresenter>().FromComponentInHierarchy().AsSingle();
             this.Container.BindFactory<ModelSelectorItemView, ModelSelectorItemView.Factory>().FromComponentInNewPrefabResource(Setting.ModelSelectorItemViewPath);
             // The share presenter is instantiated under the scene object named by Setting.UIRoot;
             // if no object has that name Zenject creates a new root-level one, so the UI would
@@ -64,6 +67,7 @@ namespace RENNOTIA.Town.Installers
                 this.Container.Bind<IVoidARService>().To<VoidARServiceDefault>().AsSingle();
             }
             this.Container.Bind<VoidARAgent>().ToSelf().AsSingle();
+            this.Container.Bind<VoidARCamera>().FromComponentInHierarchy().AsSingle();
             this.Container.BindFactory<VoidARImageTarget, VoidARImageTarget.Factory>().FromComponentInNewPrefabResource(Setting.VoidARImageTargetPath);
             this.Container.BindFactory<VoidARVideoPlayer, VoidARVideoPlayer.Factory>().FromComponentInNewPrefabResource(Setting.VoidARVideoPlayerPath);
         }

@@ -11,7 +11,7 @@ using RENNOTIA.Town.Games;
 namespace RENNOTIA.Town.Installers
 {
     /// <summary>
-    /// Scan scene installer: video presenter, tracker and light signals, and a pooled item view.
+    /// Scan scene installer: the scene's scan presenter, video presenter, tracker and light signals, and a pooled item view.
     /// </summary>
     public class ScanInstaller : MonoInstaller<ScanInstaller>
     {
@@ -20,6 +20,7 @@ namespace RENNOTIA.Town.Installers
         public override void InstallBindings()
         {
             this.InstallSceneService();
+            this.Container.Bind<IScanPresenter>().To<ScanPresenter>().FromComponentInHierarchy().AsSingle();
             this.Container.Bind<IVideoPresenter>().To<VideoPresenter>().FromComponentInNewPrefabResource(Setting.VideoPresenterPath).AsSingle();
             this.Container.DeclareSignal<Exit>();
             this.Container.DeclareSignal<StartTracker>();

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using RENNOTIA.Town.VoidAR;
+using Zenject;
 
 namespace RENNOTIA.Town.RhythmGirl
 {
@@ -15,6 +17,13 @@ namespace RENNOTIA.Town.RhythmGirl
 		private bool _arFlag;
 		private int _frames = 30;
 		private int _updateCount = 2;
+		private VoidARCamera _voidArCamera;
+
+		[Inject]
+		private void Construct(VoidARCamera voidArCamera)
+		{
+			_voidArCamera = voidArCamera;
+		}
 
 		void Start () {
 		}
@@ -31,7 +40,7 @@ namespace RENNOTIA.Town.RhythmGirl
 		{
 			yield return new WaitForSeconds(2.0f);
 
-			VoidAR.GetInstance().startMarkerlessTracking();
+			_voidArCamera.StartMarkerlessTracking();
 			Stage.SetActive(false);
 			VisualStage.SetActive(true);
 			_arFlag = true;
@@ -39,7 +48,7 @@ namespace RENNOTIA.Town.RhythmGirl
 
 		public void StartSLAM()
 		{
-			VoidAR.GetInstance().startMarkerlessTracking();
+			_voidArCamera.StartMarkerlessTracking();
 			Stage.SetActive(true);
 			GameUI.SetActive(true);
 			// Deactivating this object also stops Update, so the stage preview is no longer moved.

@@ -62,6 +62,9 @@ namespace UnityEngine
             if (value) Engine.Activate(this); else Engine.Deactivate(this);
         }
 
+        /// <summary>Marks the object active without waking it (a scene's objects are all active before the first Awake).</summary>
+        internal void MarkActive() { _activeSelf = true; }
+
         public Component AddComponent(Type type)
         {
             if (type == typeof(Transform) || type == typeof(RectTransform)) return transform;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's SceneManager: a scene is a list of root objects, each a name and its components, from the
 // table that the host (or a test) registers; a scene missing from the table is logged as Unity does for one
-// missing from the build. Objects are created inactive, then activated in the table's order.
+// missing from the build. Objects are created inactive, then all made active, then woken in the table's order.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,7 +70,8 @@ namespace UnityEngine.SceneManagement
                 o.Setup?.Invoke(go);
                 return go;
             }).ToList();
-            foreach (var go in created) go.SetActive(true);
+            foreach (var go in created) go.MarkActive();
+            foreach (var go in created) Engine.Activate(go);
             sceneLoaded?.Invoke(scene, mode);
         }
 

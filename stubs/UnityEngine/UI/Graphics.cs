@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI graphics (Graphic, MaskableGraphic, Image, Text): they keep what they show; nothing is drawn.
+// Stand-in for Unity's UI graphics (Graphic, MaskableGraphic, Image, RawImage, Text): they keep what they show; nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -32,6 +32,13 @@ namespace UnityEngine.UI
         public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { m_OverrideSprite = value; } }
         public Type type { get { return m_Type; } set { m_Type = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        [SerializeField] private Texture m_Texture;
+
+        public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
     }
 
     public class Text : MaskableGraphic

@@ -35,6 +35,7 @@ namespace UnityEngine
         private static GUISkin _skin;
         public static GUISkin skin { get { return _skin ? _skin : (_skin = ScriptableObject.CreateInstance<GUISkin>()); } set { _skin = value; } }
         public static void Label(Rect position, string text, GUIStyle style) { }
+        public static void Box(Rect position, string text) { }
     }
 
     public sealed class GUILayoutOption { }
