@@ -9,7 +9,8 @@ namespace Vuforia
         public static CameraDevice Instance { get { return _instance; } }
 
         internal FocusMode Focus { get; private set; }
-        internal bool Torch { get; private set; }
+        /// <summary>The torch state, for the host and tests (the device has no getter).</summary>
+        public bool Torch { get; private set; }
 
         public bool SetFocusMode(FocusMode mode) { Focus = mode; return true; }
         public bool SetFlashTorchMode(bool on) { Torch = on; return true; }

@@ -165,11 +165,10 @@ namespace Town.Tests
         {
             using (var w = Scan(Data()))
             {
-                var torch = typeof(CameraDevice).GetProperty("Torch", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                 w.Input("click _lightButton");
-                Assert.True((bool)torch.GetValue(CameraDevice.Instance));
+                Assert.True(CameraDevice.Instance.Torch);
                 w.Input("click _lightButton");
-                Assert.False((bool)torch.GetValue(CameraDevice.Instance));
+                Assert.False(CameraDevice.Instance.Torch);
                 w.Input("click _indicatorButton");
                 Assert.False(TrackerOn);
                 w.Input("click CloseButton");
