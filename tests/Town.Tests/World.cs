@@ -61,7 +61,7 @@ namespace Town.Tests
         public World Game(string rootType, params string[] prefabLines)
         {
             File("project-id", "7");
-            Config("Interactive", "[{\"Id\":12,\"Name\":\"Game\",\"ResourceId\":3}]");
+            Config("Interactive", "[{\"Id\":12,\"Name\":\"Game\",\"ResourceId\":3,\"Trophies\":[]}]");
             Config("Game", "[{\"Id\":3,\"FileName\":\"game.bundle\"}]");
             return File("persistent/projects/project_7/game/game.bundle", rootType + "\n" + string.Join("\n", prefabLines));
         }
