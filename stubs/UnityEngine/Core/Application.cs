@@ -24,7 +24,8 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return time; } }
         public static float timeSinceLevelLoad { get { return time; } }
         internal static void Advance(float dt) { frameCount++; deltaTime = dt * timeScale; time += deltaTime; }
-        internal static void Reset() { time = 0f; deltaTime = 0f; frameCount = 0; timeScale = 1f; }
+        // Frames keep counting across resets, so state kept by frame number (input) never meets an old frame again.
+        internal static void Reset() { time = 0f; deltaTime = 0f; timeScale = 1f; }
     }
 
     public static class Application

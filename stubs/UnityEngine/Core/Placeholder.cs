@@ -1,7 +1,7 @@
 // Stand-in for Unity's serialized assets: engine assets are not written, so a prefab, a scene object or a bundle's
 // main asset is a blank placeholder carrying the named component, its null serialized fields filled with blank
-// children (or blank assets) named after the field (a child of that name already there is used), a few levels deep;
-// arrays and lists stay empty.
+// children (or blank assets) named after the field (a child of that name already there is used; a project component
+// already on the owner or above it is shared), a few levels deep; arrays and lists stay empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -104,6 +104,9 @@ namespace UnityEngine
                 if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 {
                     if (owner == null) return null;
+                    // A field naming a project component that the owner or one above it carries is that component
+                    // (a prefab's parts refer back to each other).
+                    if (type.Assembly != typeof(Placeholder).Assembly && owner.GetComponentInParent(type) is Component shared) return shared;
                     var existing = owner.transform.Find(name);
                     var child = existing != null ? existing.gameObject : new GameObject(name, true);
                     if (existing == null) child.transform.SetParent(owner.transform, false);
