@@ -92,13 +92,7 @@ namespace Town.Tests
         /// GuitarGameplay, its SongPlayer and a KeyboardControl over four strings keyed A S D F, shared by the presenters.</summary>
         private static GameUIPresenter Game(params SongData[] playlist)
         {
-            // Input keeps its key frames across Engine.Reset: a press from another test would come again.
             Engine.Reset();
-            foreach (var key in Strings.Concat(new[] { KeyCode.Escape }))
-            {
-                Input.SetKey(key, true);
-                Input.SetKey(key, false);
-            }
             var root = new GameObject("RhythmGirl");
             root.SetActive(false);
             var gameplay = Add(root, "Gameplay", typeof(AudioSource), typeof(SongPlayer), typeof(KeyboardControl), typeof(GuitarGameplay));
