@@ -81,7 +81,7 @@ namespace Town.Tests
         private static void Press(KeyCode key, float second)
         {
             var audio = Gameplay.GetComponent<AudioSource>();
-            while (audio.isPlaying && audio.time + Engine.FrameTime < second - 0.01f) Engine.Tick();
+            for (int frame = 0; frame < 1000 && audio.isPlaying && audio.time + Engine.FrameTime < second - 0.01f; frame++) Engine.Tick();
             Input.SetKey(key, true);
             Engine.Tick();
             Input.SetKey(key, false);
