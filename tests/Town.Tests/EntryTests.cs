@@ -1,8 +1,11 @@
 // Issue: the Entry scene and the phone shell's commands, through the installers as the program joins them.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using RENNOTIA.Town.Signals;
 using UnityEngine;
 using Xunit;
+using Zenject;
 
 namespace Town.Tests
 {
@@ -53,6 +56,27 @@ namespace Town.Tests
                 Assert.Contains("\"dataTargetId\":12", enter);
                 Assert.Equal(data, w.SourceData);
                 Assert.False(w.ActiveScene == "Entry");
+            }
+        }
+
+        [Theory]
+        [InlineData(0, "Scan", "scan-data")]
+        [InlineData(1, "Photo", "photo-data")]
+        [InlineData(2, "Look", "")]
+        public void LoadSceneCommandsGoThroughTheSceneService(int code, string scene, string data)
+        {
+            using (var w = new World().File("location.json", "{\"Latitude\":25.0636,\"Longitude\":101.5235}").Start())
+            {
+                var container = Object.FindObjectOfType<SceneContext>().Container;
+                var fired = new List<string>();
+                container.Resolve<SceneSignals.LoadStarted>().Listen(() => fired.Add("started"));
+                container.Resolve<SceneSignals.LoadProgressed>().Listen(p => fired.Add("progressed"));
+                container.Resolve<SceneSignals.LoadFinished>().Listen(() => fired.Add("finished"));
+                w.Input(World.Command(code, data));
+                Assert.Equal(new[] { "started", "progressed", "finished" }, fired.Distinct());
+                Assert.Equal("finished", fired.Last());
+                Assert.Equal(data, w.SourceData);
+                Assert.Equal(scene, w.ActiveScene);
             }
         }
     }

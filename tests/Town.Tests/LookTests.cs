@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using RENNOTIA.Town.Services;
-using RENNOTIA.Town.Signals;
 using RENNOTIA.Town.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,27 +36,11 @@ namespace Town.Tests
         private static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual); }
 
         [Fact]
-        public void LoadLookReachesTheLookSceneThroughTheSceneService()
-        {
-            using (var w = Data().Start())
-            {
-                var heard = new List<string>();
-                Container.Resolve<SceneSignals.LoadStarted>().Listen(() => heard.Add("started"));
-                Container.Resolve<SceneSignals.LoadProgressed>().Listen(p => heard.Add("progressed"));
-                Container.Resolve<SceneSignals.LoadFinished>().Listen(() => heard.Add("finished"));
-                w.Input(World.Command(2, ""));
-                Assert.Equal("Look", w.ActiveScene);
-                Assert.Equal(new[] { "started", "progressed", "finished" }, heard.Distinct());
-                Assert.Equal("finished", heard.Last());
-                Assert.True(Input.gyro.enabled && Input.compass.enabled);
-            }
-        }
-
-        [Fact]
         public void EveryPointGetsAViewOrModelPlacedByItsDirectionDistanceAndAltitude()
         {
             using (var w = Data().Start("Look"))
             {
+                Assert.True(Input.gyro.enabled && Input.compass.enabled);
                 var shop = Object.FindObjectsOfType<TargetBusinessUIView>().Single();
                 Near(new Vector3(98.365f, 3, 0), shop.transform.position);
                 Assert.Equal("98m", Shown(shop, "_distanceText"));

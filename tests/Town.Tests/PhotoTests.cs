@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using HedgehogTeam.EasyTouch;
 using RENNOTIA.Town.Presenters;
-using RENNOTIA.Town.Signals;
 using RENNOTIA.Town.UI;
 using RENNOTIA.Town.Views;
 using RENNOTIA.Town.VoidAR;
@@ -124,24 +123,6 @@ namespace Town.Tests
                 EasyTouch.Raise(EasyTouch.EvtType.On_Swipe, new Gesture { touchCount = 2, deltaPosition = new Vector2(30f, 0f) });
                 EasyTouch.Raise(EasyTouch.EvtType.On_Swipe, new Gesture { deltaPosition = new Vector2(90f, 0f) });
                 Assert.Equal(270f, ModelView.ModelParent.eulerAngles.y, 3);
-            }
-        }
-
-        [Fact]
-        public void LoadPhotoReachesThePhotoSceneThroughTheSceneService()
-        {
-            using (var w = new World().Start())
-            {
-                var container = Object.FindObjectOfType<SceneContext>().Container;
-                var fired = new List<string>();
-                container.Resolve<SceneSignals.LoadStarted>().Listen(() => fired.Add("started"));
-                container.Resolve<SceneSignals.LoadProgressed>().Listen(p => fired.Add("progressed"));
-                container.Resolve<SceneSignals.LoadFinished>().Listen(() => fired.Add("finished"));
-
-                w.Input(World.Command(1, "{\"Source\":2}"));
-                Assert.Equal(new[] { "started", "progressed", "finished" }, fired.Distinct());
-                Assert.Equal("Photo", w.ActiveScene);
-                Assert.Equal("{\"Source\":2}", w.SourceData);
             }
         }
     }

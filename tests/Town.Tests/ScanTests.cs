@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RENNOTIA.Town.Services;
-using RENNOTIA.Town.Signals;
 using RENNOTIA.Town.Views;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,24 +49,6 @@ namespace Town.Tests
         }
 
         private static bool TrackerOn { get { return TrackerManager.Instance.GetTracker<ObjectTracker>().IsActive; } }
-
-        [Fact]
-        public void LoadScanReachesTheScanSceneThroughTheSceneService()
-        {
-            using (var w = Data().Start())
-            {
-                var container = Object.FindObjectOfType<SceneContext>().Container;
-                var heard = new List<string>();
-                container.Resolve<SceneSignals.LoadStarted>().Listen(() => heard.Add("started"));
-                container.Resolve<SceneSignals.LoadProgressed>().Listen(p => heard.Add("progressed"));
-                container.Resolve<SceneSignals.LoadFinished>().Listen(() => heard.Add("finished"));
-                w.Input(World.Command(0, "from-home"));
-                Assert.Equal("Scan", w.ActiveScene);
-                Assert.Equal(new[] { "started", "progressed", "finished" }, heard.Distinct());
-                Assert.Equal("finished", heard.Last());
-                Assert.Equal("from-home", w.SourceData);
-            }
-        }
 
         [Fact]
         public void TheGuideListShowsTheKnownWorkingActivationsAndRefreshes()
