@@ -62,9 +62,10 @@ namespace Town.Host
 
         private void Click(string rest)
         {
-            var parts = rest.Split(' ');
-            int n = parts.Length > 1 && int.TryParse(parts.Last(), out var k) ? k : 1;
-            var name = n > 1 || parts.Length > 1 && int.TryParse(parts.Last(), out _) ? string.Join(" ", parts.Take(parts.Length - 1)) : rest;
+            var last = rest.LastIndexOf(' ');
+            int n;
+            if (last < 0 || !int.TryParse(rest.Substring(last + 1), out n)) { n = 1; last = rest.Length; }
+            var name = rest.Substring(0, last);
             var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.name == name && b.IsInteractable()).ToList();
             if (buttons.Count < n) { Console.WriteLine("no active button named " + name); return; }
             buttons[n - 1].OnPointerClick(new PointerEventData(EventSystem.current));
