@@ -8,6 +8,7 @@ using Zenject;
 using MyNamespace;
 using RENNOTIA.Town.Controllers;
 using RENNOTIA.Town.Installers;
+using RENNOTIA.Town.Presenters;
 using RENNOTIA.Town.VoidAR;
 
 namespace Town.Host
@@ -25,18 +26,18 @@ namespace Town.Host
             SceneManager.Register("Scan",
                 new SceneObject("SceneContext", typeof(SceneContext), typeof(ScanInstaller)),
                 new SceneObject("ARCamera", typeof(Vuforia.VuforiaBehaviour)),
-                new SceneObject("ScanPresenter", typeof(RENNOTIA.Town.Presenters.ScanPresenter)));
+                new SceneObject("ScanPresenter", typeof(ScanPresenter)));
             SceneManager.Register("Photo",
                 new SceneObject("SceneContext", typeof(SceneContext), typeof(PhotoInstaller)),
-                new SceneObject("PhotoPresenter", typeof(RENNOTIA.Town.Presenters.PhotoPresenter)),
+                new SceneObject("PhotoPresenter", typeof(PhotoPresenter)),
                 new SceneObject("ARCamera", typeof(Camera), typeof(VoidARCamera)) { Setup = AddBackground },
                 new SceneObject("Canvas", typeof(Canvas)));
             // The gyro camera under GyroCameraPresenter's object is also the AR camera.
             SceneManager.Register("Look",
                 new SceneObject("SceneContext", typeof(SceneContext), typeof(LookInstaller)),
-                new SceneObject("Camera", typeof(RENNOTIA.Town.Presenters.GyroCameraPresenter))
+                new SceneObject("Camera", typeof(GyroCameraPresenter))
                 {
-                    Setup = go => go.GetComponent<RENNOTIA.Town.Presenters.GyroCameraPresenter>().GyroCamera2.gameObject.AddComponent<Vuforia.VuforiaBehaviour>()
+                    Setup = go => go.GetComponent<GyroCameraPresenter>().GyroCamera2.gameObject.AddComponent<Vuforia.VuforiaBehaviour>()
                 });
             SceneManager.Register("Test",
                 new SceneObject("SceneContext", typeof(SceneContext), typeof(TestInstaller)),
