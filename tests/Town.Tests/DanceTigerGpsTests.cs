@@ -37,7 +37,7 @@ namespace Town.Tests
             return (configs == null ? w : configs(w)).Start().LoadGame().Input("wait 1");
         }
 
-        private static void NoErrors(World w) { Assert.True(w.Errors.All(e => e == "Error: Void AR App Key Error!"), string.Join("\n", w.Errors)); }
+        private static void NoErrors(World w) { Assert.Empty(w.Faults); }
         private static bool Ended(World w) { return w.ShellCalls.Any(c => c.StartsWith("RaiseUserEvent(4, ")); }
         private static T Part<T>(Component owner, string path) where T : Component { return owner.transform.Find(path).GetComponent<T>(); }
         private static FieldInfo Info(object o, string name) { return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }

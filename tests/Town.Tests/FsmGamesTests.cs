@@ -45,7 +45,7 @@ namespace Town.Tests
                 w.LoadGame().Input("wait 1");
                 var game = Object.FindObjectsOfType<MonoBehaviour>().OfType<IGameController>().Single();
                 Assert.Equal("RENNOTIA.Town." + root, game.GetType().FullName);
-                Assert.Empty(Faults(w));
+                Assert.Empty(w.Faults);
                 if (!exits) return;
                 w.Input("click _exitButton");
                 Assert.Contains(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(2,"));
@@ -126,7 +126,7 @@ namespace Town.Tests
                 // Two boxes are made; the one left behind is moved on as the next.
                 Assert.Equal(2, boxes.childCount);
                 Assert.False(touch.pickedObject.GetComponent<Collider>().enabled);
-                Assert.Empty(Faults(w));
+                Assert.Empty(w.Faults);
             }
         }
 
@@ -192,7 +192,7 @@ namespace Town.Tests
                 Assert.True(Child(game, "_rewardPage").activeSelf);
                 Assert.Equal("Lion", Child(game, "_suipianText").GetComponent<Text>().text);
                 Assert.Equal("[5]", File.ReadAllText(w.Persistent("Trophy-test-7")));
-                Assert.Empty(Faults(w));
+                Assert.Empty(w.Faults);
             }
         }
 
@@ -236,7 +236,7 @@ namespace Town.Tests
                 Assert.Equal("RestartEvent", events.Last());
                 w.Input("click _exitButton");
                 Assert.Equal("Entry", w.ActiveScene);
-                Assert.Empty(Faults(w));
+                Assert.Empty(w.Faults);
             }
         }
 
@@ -289,7 +289,7 @@ namespace Town.Tests
                 w.Input("click _rewardButton");
                 Assert.True(Child(game, "_rewardPresenter/_endPanel").activeSelf);
                 Assert.Equal("[5]", File.ReadAllText(w.Persistent("Trophy-test-7")));
-                Assert.Empty(Faults(w));
+                Assert.Empty(w.Faults);
             }
         }
 
@@ -320,7 +320,7 @@ namespace Town.Tests
                 w.Input("wait 2");
                 Assert.Equal("Finish", game.FSMController.currentStateName);
                 Assert.Contains(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4,"));
-                Assert.Empty(Faults(w));
+                Assert.Empty(w.Faults);
             }
         }
 
@@ -413,6 +413,6 @@ namespace Town.Tests
         private static GameObject Child(Component game, string name) { return game.transform.Find(name).gameObject; }
 
         /// <summary>Errors and exceptions, but for the VoidAR licence check that the stand-in always refuses.</summary>
-        private static List<string> Faults(World w) { return w.Errors.Where(e => !e.Contains("Void AR App Key Error")).ToList(); }
+
     }
 }

@@ -14,11 +14,6 @@ namespace Town.Tests
     {
         private const string Zhuluo = "RENNOTIA.Town.ZhuluoBridge.ZhuluoBridgeFSMController";
 
-        private static bool OnlyTheRefusedAppKey(World w)
-        {
-            return w.Errors.All(e => e == "Error: Void AR App Key Error!");
-        }
-
         [Fact]
         public void LoadGameRunsTheBundledGameUntilItEndsAndExits()
         {
@@ -28,7 +23,7 @@ namespace Town.Tests
                 Assert.Equal("Game", w.ActiveScene);
                 var game = Object.FindObjectOfType<ZhuluoBridgeFSMController>();
                 Assert.NotNull(game);
-                Assert.True(OnlyTheRefusedAppKey(w), string.Join("\n", w.Errors));
+                Assert.Empty(w.Faults);
                 Assert.False(Object.FindObjectOfType<GamePresenter>().GetComponentInChildren<UnityEngine.UI.Slider>(true).gameObject.activeSelf);
 
                 game.RaiseFinishedEvent();
@@ -62,7 +57,7 @@ namespace Town.Tests
                 Assert.Null(Object.FindObjectOfType<ZhuluoBridgeFSMController>());
                 w.Input("click zhuluo", "wait 1");
                 Assert.NotNull(Object.FindObjectOfType<ZhuluoBridgeFSMController>());
-                Assert.True(OnlyTheRefusedAppKey(w), string.Join("\n", w.Errors));
+                Assert.Empty(w.Faults);
             }
         }
 

@@ -42,7 +42,7 @@ namespace Town.Tests
             {
                 Assert.Equal("Game", w.ActiveScene);
                 Assert.NotNull(Object.FindObjectOfType(Placeholder.FindType(rootType)));
-                Assert.True(w.Errors.All(e => e == "Error: Void AR App Key Error!"), string.Join("\n", w.Errors));
+                Assert.Empty(w.Faults);
             }
         }
 

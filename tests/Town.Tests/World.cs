@@ -72,6 +72,9 @@ namespace Town.Tests
         /// <summary>Errors and exceptions logged so far.</summary>
         public List<string> Errors { get { return Logs.Where(l => l.StartsWith("Error") || l.StartsWith("Exception")).ToList(); } }
 
+        /// <summary>Errors beside the AR SDK's refused app key (its licence check, refused on purpose).</summary>
+        public List<string> Faults { get { return Errors.Where(e => e != "Error: Void AR App Key Error!").ToList(); } }
+
         public static string Command(int code, string data) { return Newtonsoft.Json.JsonConvert.SerializeObject(new { Code = code, Data = data }); }
 
         public List<string> ShellCalls { get { return NativeShell.AndroidPlugin.Calls; } }
