@@ -30,7 +30,11 @@ namespace Town.Host
             SceneManager.Register("Photo",
                 new SceneObject("SceneContext", typeof(SceneContext), typeof(PhotoInstaller)),
                 new SceneObject("PhotoPresenter", typeof(PhotoPresenter)),
-                new SceneObject("ARCamera", typeof(Camera), typeof(VoidARCamera)) { Setup = AddBackground },
+                // PhotoPresenter places models on the markerless tracker.
+                new SceneObject("ARCamera", typeof(Camera), typeof(VoidARCamera))
+                {
+                    Setup = go => { AddBackground(go); go.GetComponent<VoidARCamera>().Marker = VoidARCamera.MarkerType.Markerless; }
+                },
                 new SceneObject("Canvas", typeof(Canvas)));
             // The gyro camera under GyroCameraPresenter's object is also the AR camera.
             SceneManager.Register("Look",
@@ -39,12 +43,13 @@ namespace Town.Host
                 {
                     Setup = go => go.GetComponent<GyroCameraPresenter>().GyroCamera2.gameObject.AddComponent<Vuforia.VuforiaBehaviour>()
                 });
+            GameObject main = null;
             SceneManager.Register("Test",
                 new SceneObject("SceneContext", typeof(SceneContext), typeof(TestInstaller)),
                 new SceneObject("ARCamera", typeof(Camera), typeof(VoidARCamera)) { Setup = AddBackground },
-                new SceneObject("Main", typeof(Canvas)),
+                new SceneObject("Main", typeof(Canvas)) { Setup = go => main = go },
                 new SceneObject("GameCanvas"),
-                new SceneObject("TestController", typeof(TestController)) { Setup = AddGameButtons });
+                new SceneObject("TestController", typeof(TestController)) { Setup = go => AddGameButtons(go, main) });
         }
 
         /// <summary>The AR camera's first child: the quad its video background is drawn on.</summary>
@@ -55,8 +60,9 @@ namespace Town.Host
             background.SetAsFirstSibling();
         }
 
-        /// <summary>The Test scene's inspector data: one game button a bundle in StreamingAssets/Assetbundle/Android.</summary>
-        private static void AddGameButtons(GameObject go)
+        /// <summary>The Test scene's inspector data: one game button a bundle in StreamingAssets/Assetbundle/Android, on the
+        /// "Main" canvas (hidden while a game runs).</summary>
+        private static void AddGameButtons(GameObject go, GameObject canvas)
         {
             var controller = go.GetComponent<TestController>();
             var folder = Path.Combine(Application.streamingAssetsPath, "Assetbundle", "Android");
@@ -65,7 +71,7 @@ namespace Town.Host
             {
                 var name = Path.GetFileNameWithoutExtension(file);
                 var button = new GameObject(name, typeof(Button));
-                button.transform.SetParent(go.transform, false);
+                button.transform.SetParent(canvas.transform, false);
                 controller.GameButtons.Add(button.GetComponent<Button>());
                 controller.GameBundlePaths.Add(name);
             }

@@ -20,7 +20,7 @@ namespace Town.Tests
         private const string East = "\"Longitude\":101.5009765625,\"Latitude\":25.0625";
 
         /// <summary>In the area: one shop (21) east, a comment north and a photo (a local file) east.</summary>
-        private static World Data(string location = Device)
+        internal static World Data(string location = Device)
         {
             var w = new World().File("location.json", location).File("StreamingAssets/Look/photo.jpg", "jpg")
                 .Config("Shop", "[{\"id\":21,\"name\":\"Tea\",\"type\":\"2\",\"longitude\":101.5009765625,\"latitude\":25.0625,\"height\":3,\"rate\":4}]")

@@ -18,7 +18,7 @@ namespace Town.Tests
     {
         /// <summary>Project 7: trophies 1..4 (models 11..14), 3 and 4 owned, 2 collectable from three debris of which two
         /// are collected, 1 with a thumbnail, only 4's model bundle on disk; started on Entry and sent LoadPhoto.</summary>
-        private static World Photo(string testTrophy = "0")
+        internal static World Photo(string testTrophy = "0")
         {
             var w = new World().File("project-id", "7").File("test-trophy", testTrophy)
                 .Config("Trophy", "[{\"TrophyId\":1,\"ResourceId\":11},{\"TrophyId\":2,\"ResourceId\":12},{\"TrophyId\":3,\"ResourceId\":13},{\"TrophyId\":4,\"ResourceId\":14}]")
@@ -33,7 +33,7 @@ namespace Town.Tests
         }
 
         private static Transform Part(string name) { return Object.FindObjectOfType<PhotoPresenter>().transform.Find(name); }
-        private static TrophyModelView ModelView { get { return Part("_trophyModelView").GetComponent<TrophyModelView>(); } }
+        internal static TrophyModelView ModelView { get { return Part("_trophyModelView").GetComponent<TrophyModelView>(); } }
 
         [Fact]
         public void ThePickerListsOwnedTrophiesFirstWithProgressForTheOthers()

@@ -108,6 +108,7 @@ namespace UnityEngine
                     if (f.IsInitOnly && !f.FieldType.IsArray) continue;
                     var value = f.GetValue(c);
                     if (value is Object o) { if (map.TryGetValue(o, out var m)) f.SetValue(c, m); }
+                    else if (value is Events.UnityEventBase unityEvent) f.SetValue(c, unityEvent.CopyFor(map));
                     else if (value is Array arr && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     {
                         var copy = (Array)arr.Clone();

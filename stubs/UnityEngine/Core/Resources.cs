@@ -1,6 +1,6 @@
 // Stand-in for Unity's Resources and AssetBundle: Resources gives placeholders; a bundle file is a small text file
-// naming the full type of its root component (then, a line each, children of the prefab with their components), and
-// its mainAsset is a placeholder carrying that component.
+// naming the full type of its root component (then, a line each, parts of the prefab with their components and
+// values: PrefabData), and its mainAsset is a placeholder carrying that component.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,14 +49,12 @@ namespace UnityEngine
                 return null;
             }
             var lines = File.ReadAllLines(path).Select(l => l.Trim()).Where(l => l.Length > 0).ToArray();
-            var typeName = lines.FirstOrDefault() ?? string.Empty;
-            var type = Placeholder.FindType(typeName);
-            if (type == null) Debug.LogError("The AssetBundle '" + path + "' names an unknown root component: " + typeName);
+            // The first line names the root component (with its values); further lines describe the prefab's parts.
+            var parts = lines.Take(1).Select(l => "=" + l).Concat(lines.Skip(1)).Select(PrefabData.Parse).ToList();
+            var type = parts.FirstOrDefault()?.Components.FirstOrDefault();
+            if (type == null) Debug.LogError("The AssetBundle '" + path + "' names an unknown root component: " + lines.FirstOrDefault());
             var bundle = new AssetBundle { _path = path, name = Path.GetFileName(path) };
-            // Further lines describe the prefab's children: "Child/Path" or "Child/Path=Full.Type.Name,Other.Type".
-            var children = lines.Skip(1).Select(line => line.Split('=')).Select(parts => new KeyValuePair<string, Type[]>(parts[0],
-                parts.Length < 2 ? new Type[0] : parts[1].Split(',').Select(n => Placeholder.FindType(n.Trim())).Where(t => t != null).ToArray()));
-            var root = type == null ? new GameObject(bundle.name, true) : Placeholder.Create(type, children.ToList());
+            var root = type == null ? new GameObject(bundle.name, true) : Placeholder.Create(type, parts);
             bundle.mainAsset = root;
             _loaded.Add(bundle);
             return bundle;

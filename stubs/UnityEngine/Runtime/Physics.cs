@@ -1,16 +1,25 @@
 // Stand-in for Unity's physics (Physics, Rigidbody, colliders, RaycastHit, Collision): no simulation; raycasts hit
-// nothing, bodies keep their state and AddForce changes velocity plainly, colliders keep enabled and give their bounds.
+// only the collider that the host's tap is on (picking by the host's word), bodies keep their state and AddForce
+// changes velocity plainly, colliders keep enabled and give their bounds.
 namespace UnityEngine
 {
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
+        /// <summary>The collider under the finger while the host's tap lasts; null otherwise.</summary>
+        public static Collider Picked { get; set; }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            hitInfo = Picked ? new RaycastHit(Picked) : default(RaycastHit);
+            return Picked;
+        }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray, out hitInfo); }
     }
 
     public struct RaycastHit
     {
+        internal RaycastHit(Collider hit) : this() { collider = hit; point = hit.transform.position; }
         public Collider collider { get; private set; }
         public Vector3 point { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }

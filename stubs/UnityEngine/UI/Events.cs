@@ -1,6 +1,9 @@
-// Stand-in for Unity's UnityEvent and UnityAction: runtime listeners kept in order and called by Invoke; there are no persistent (inspector) calls.
+// Stand-in for Unity's UnityEvent and UnityAction: persistent (inspector) calls, a public method with no argument on
+// an object of the prefab, then runtime listeners kept in order, called by Invoke. A copy made by Instantiate keeps
+// only the persistent calls, aimed at the copy's own objects.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -14,15 +17,32 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         private readonly List<Delegate> _calls = new List<Delegate>();
+        private readonly List<KeyValuePair<Object, MethodInfo>> _persistent = new List<KeyValuePair<Object, MethodInfo>>();
 
         // A null listener is ignored; a listener added twice is called twice, as in Unity.
         protected void AddCall(Delegate call) { if (call != null) _calls.Add(call); }
         protected void RemoveCall(Delegate call) { _calls.RemoveAll(c => c.Equals(call)); }
         // Listeners added or removed while the event runs take effect from the next Invoke.
         protected Delegate[] Calls() { return _calls.ToArray(); }
+        // Persistent calls run before the runtime listeners; one on a destroyed object is skipped, as in Unity.
+        protected void InvokePersistent()
+        {
+            foreach (var call in _persistent.ToArray())
+                if (call.Key) ((Action)Delegate.CreateDelegate(typeof(Action), call.Key, call.Value))();
+        }
 
         public void RemoveAllListeners() { _calls.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
+        public int GetPersistentEventCount() { return _persistent.Count; }
+
+        internal void AddPersistentCall(Object target, MethodInfo method) { _persistent.Add(new KeyValuePair<Object, MethodInfo>(target, method)); }
+
+        internal UnityEventBase CopyFor(Dictionary<Object, Object> copies)
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            foreach (var call in _persistent)
+                copy.AddPersistentCall(copies.TryGetValue(call.Key, out var mine) ? mine : call.Key, call.Value);
+            return copy;
+        }
     }
 
     [Serializable]
@@ -30,7 +50,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { AddCall(call); }
         public void RemoveListener(UnityAction call) { RemoveCall(call); }
-        public void Invoke() { foreach (UnityAction call in Calls()) call(); }
+        public void Invoke() { InvokePersistent(); foreach (UnityAction call in Calls()) call(); }
     }
 
     [Serializable]
@@ -38,6 +58,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
         public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in Calls()) call(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(); foreach (UnityAction<T0> call in Calls()) call(arg0); }
     }
 }

@@ -26,9 +26,6 @@ namespace UnityEngine.UI
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
 
-        // A copy gets no listeners added by code, as with Unity's Instantiate.
-        internal override void ResetEngineState() { base.ResetEngineState(); m_OnClick = new ButtonClickedEvent(); }
-
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
