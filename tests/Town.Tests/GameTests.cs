@@ -57,6 +57,7 @@ namespace Town.Tests
                 Assert.Null(Object.FindObjectOfType<ZhuluoBridgeFSMController>());
                 w.Input("click zhuluo", "wait 1");
                 Assert.NotNull(Object.FindObjectOfType<ZhuluoBridgeFSMController>());
+                Assert.Null(GameObject.Find("zhuluo"));
                 Assert.Empty(w.Faults);
             }
         }
