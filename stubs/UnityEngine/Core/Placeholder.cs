@@ -102,8 +102,8 @@ namespace UnityEngine
 
         private static object Make(FieldInfo field, GameObject owner, int depth)
         {
-            Type type = field.FieldType;
-            string name = field.Name;
+            var type = field.FieldType;
+            var name = field.Name;
             if (type == typeof(string)) return string.Empty;
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
@@ -148,7 +148,8 @@ namespace UnityEngine
                 if (v != null) f.SetValue(value, v);
             }
         }
-            // ----- prefab fields: those whose value the code of their assembly passes to Object.Instantiate -----
+
+        // ----- prefab fields: those whose value the code of their assembly passes to Object.Instantiate -----
         private static readonly Dictionary<Assembly, HashSet<FieldInfo>> _instantiated = new Dictionary<Assembly, HashSet<FieldInfo>>();
         private static readonly Dictionary<short, OpCode> _opCodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
             .Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
