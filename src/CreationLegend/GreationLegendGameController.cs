@@ -54,12 +54,13 @@ namespace RENNOTIA.Town.CreationLegend
         {
             switch (_currentState)
             {
-                // Locating lasts a single frame, since the next Update moves straight to Ready.
-                // Ready and Finished do nothing per frame, and only Gaming runs the countdown.
+                // Locating and Ready each last a single frame: the next Update moves on to Ready,
+                // then to Gaming. Finished does nothing per frame, and only Gaming runs the countdown.
                 case GameState.Locating:
                     EnterReady();
                     break;
                 case GameState.Ready:
+                    EnterGaming();
                     break;
                 case GameState.Gaming:
                     RestTime();
@@ -138,8 +139,8 @@ namespace RENNOTIA.Town.CreationLegend
 
         public void StartGame()
         {
+            PrepareGame();
             PrepareNewGame();
-            EnterGaming();
         }
 
         private void FinishGame()

@@ -15,8 +15,8 @@ using Zenject;
 namespace RENNOTIA.Town.CreationLegend
 {
     /// <summary>
-    /// State machine run from Update: Locating until the scene is within range, then Ready, Gaming
-    /// once StartGame is called, and Finished after the camera cinematic.
+    /// State machine run from Update: Locating from StartGame until the scene is within range, then
+    /// Ready, Gaming on the next frame, and Finished after the camera cinematic.
     /// </summary>
     public class GreationLegendGameController_gps : MonoBehaviour, IGameController
     {
@@ -76,8 +76,9 @@ namespace RENNOTIA.Town.CreationLegend
                     }
 
                     break;
-                // Ready does nothing per frame. The game waits here until StartGame is called.
+                // Ready lasts a single frame: the next Update starts the game.
                 case GameState.Ready:
+                    EnterGaming();
                     break;
                 case GameState.Gaming:
                     RestTime();
@@ -171,8 +172,8 @@ namespace RENNOTIA.Town.CreationLegend
 
         public void StartGame()
         {
+            PrepareGame();
             PrepareNewGame();
-            EnterGaming();
         }
 
         private void FinishGame()

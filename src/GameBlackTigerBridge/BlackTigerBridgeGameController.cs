@@ -65,6 +65,7 @@ namespace RENNOTIA.Town.GameBlackTigerBridge
         public void StartGame()
         {
             Debug.Log("StartGame");
+            PrepareGame();
             _tigerSoundController.PlayBackMusic();
             _tigerGameStateController.InitStateController();
             // Each StartGame call subscribes again, so repeated calls run StartFinish more than

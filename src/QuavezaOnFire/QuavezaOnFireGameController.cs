@@ -152,6 +152,7 @@ namespace RENNOTIA.Town.QuavezaOnFire
 
         public void StartGame()
         {
+            PrepareGame();
             PrepareNewGame();
             EnterGaming();
         }

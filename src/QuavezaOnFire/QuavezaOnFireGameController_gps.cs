@@ -86,6 +86,7 @@ namespace RENNOTIA.Town.QuavezaOnFire
                     }
                     break;
                 case GameState.Ready:
+                    EnterGaming();
                     break;
                 case GameState.Gaming:
                     // IsFinished stays true until DrawLine.PrepareNewGame, so the activeSelf check
@@ -219,9 +220,9 @@ namespace RENNOTIA.Town.QuavezaOnFire
 
         public void StartGame()
         {
-            PrepareNewGame();
+            PrepareGame();
 
-            EnterGaming();
+            PrepareNewGame();
 
         }
 

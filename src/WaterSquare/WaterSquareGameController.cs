@@ -159,6 +159,7 @@ namespace RENNOTIA.Town.WaterSquare
         
         public void StartGame()
         {
+            PrepareGame();
             PrepareNewGame();
             EnterGaming();
         }

@@ -1,0 +1,90 @@
+// Issue 15: parts that nothing started: game preparation from the app's one StartGame, the exit buttons, Rhythm Girl's
+// finish panel, and the Scan tracker after a guide item's Play.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using RENNOTIA.Town.CreationLegend;
+using RENNOTIA.Town.GameBlackTigerBridge;
+using RENNOTIA.Town.QuavezaOnFire;
+using RENNOTIA.Town.WaterSquare;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Town.Tests
+{
+    public class StartedPartsTests
+    {
+        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+        private const string ArCamera = "_voidArCamera=UnityEngine.Camera", Background = "_voidArCamera/Background=UnityEngine.MeshRenderer";
+        private static object Field(object o, string name) { return o.GetType().GetField(name, Private).GetValue(o); }
+        private static string State(object game) { return game.GetType().GetFields(Private).Single(f => f.FieldType.Name == "GameState").GetValue(game).ToString(); }
+
+        /// <summary>The game loaded by the shell's command, the player about 110 m from the games' point (0, 0), the gyro off.</summary>
+        private static World Load(Type root, params string[] lines)
+        {
+            Input.gyro.enabled = false;
+            return new World().Game(root.FullName, lines).File("location.json", "{\"Latitude\":0.001,\"Longitude\":0}").Start().LoadGame().Input("wait 1");
+        }
+
+        /// <summary>Creation Legend's four voiceover clips, inspector data that placeholders leave empty, put in by a prefab part.</summary>
+        public class VoiceoverClips : MonoBehaviour
+        {
+            private void Awake()
+            {
+                var clips = (List<AudioClip>)Field(GetComponentInParent<GreationLegendGameController>(), "_voiceoverClips");
+                clips.AddRange(Enumerable.Range(0, 4).Select(i => AudioClip.Create("voice" + i, 44100, 1, 44100, false)));
+            }
+        }
+
+        [Fact]
+        public void BlackTigerStartsItsIntroAndGyroAndItsEndReachesTheShell()
+        {
+            using (var w = Load(typeof(BlackTigerBridgeGameController), ArCamera, Background, "_gyroCamera2=UnityEngine.Camera",
+                "_rotationTips/_mainCameraTsfm=UnityEngine.Camera"))
+            {
+                var game = Object.FindObjectOfType<BlackTigerBridgeGameController>();
+                var state = (TigerGameStateController)Field(game, "_tigerGameStateController");
+                Assert.True(Input.gyro.enabled && game.RootGameObject == game.gameObject && !state.gameObject.activeSelf);
+                Assert.Same(((TigerStartController)Field(game, "_tigerStartController")).ModelTransform, ((RotationTips)Field(game, "_rotationTips"))._targetPoint);
+                // The end of the tiger show (a landmark tap and the animator's clip events away), raised by hand.
+                state.OnTigerGameEnd(state.transform, EventArgs.Empty);
+                Assert.Contains(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4,"));
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Theory]
+        [InlineData(typeof(GreationLegendGameController), "Clips=Town.Tests.StartedPartsTests+VoiceoverClips")]
+        [InlineData(typeof(QuavezaOnFireGameController))]
+        [InlineData(typeof(WaterSquareGameController), "_girlRoot/Girl")]
+        public void AGyroGameTurnsTheGyroOnShowsItsSceneWithItsMusicAndPlays(Type root, params string[] lines)
+        {
+            using (var w = Load(root, lines.Concat(new[] { ArCamera, Background }).ToArray()))
+            {
+                var game = Object.FindObjectOfType(root);
+                var scene = game.GetType().GetField("_sceneRoot", Private)?.GetValue(game) as GameObject;
+                Assert.True(Input.gyro.enabled && ((AudioSource)Field(game, "_bgmAudioSource")).isPlaying && (scene == null || scene.activeSelf));
+                Assert.Equal("Gaming", State(game));
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Theory]
+        [InlineData(typeof(GreationLegendGameController_gps))]
+        [InlineData(typeof(QuavezaOnFireGameController_gps), "_drawLine/_logo=UnityEngine.SpriteRenderer")]
+        public void AGpsGameLocatesUntilWithinTenOfItsPointThenShowsItsSceneAndPlays(Type root, params string[] lines)
+        {
+            using (var w = Load(root, lines.Concat(new[] { ArCamera, Background }).ToArray()))
+            {
+                var game = Object.FindObjectOfType(root);
+                var scene = (GameObject)Field(game, "_sceneRoot");
+                Assert.True(Input.gyro.enabled && !scene.activeSelf && State(game) == "Locating");
+                w.File("location.json", "{\"Latitude\":0.00005,\"Longitude\":0}").Input("wait 1");
+                Assert.True(scene.activeSelf && State(game) == "Gaming");
+                Assert.Empty(w.Faults);
+            }
+        }
+    }
+}
