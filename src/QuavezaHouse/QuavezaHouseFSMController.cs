@@ -69,7 +69,14 @@ namespace RENNOTIA.Town.QuavezaHouse
         [Inject]
         private void Construct()
         {
+            _exitButton.onClick.AddListener(OnExitButtonClicked);
+            _restartButton.onClick.AddListener(RestartGame);
+        }
 
+        private void OnExitButtonClicked()
+        {
+            StopGame();
+            GameExited?.Invoke(this, EventArgs.Empty);
         }
 
         public void RaisePreparedEvent()

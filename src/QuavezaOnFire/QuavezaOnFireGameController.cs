@@ -58,6 +58,18 @@ namespace RENNOTIA.Town.QuavezaOnFire
         private GameState _currentState;
         private int _tapCount;
 
+        private void Start()
+        {
+            _exitButton.onClick.AddListener(OnExitButtonClicked);
+            _restartButton.onClick.AddListener(RestartGame);
+        }
+
+        private void OnExitButtonClicked()
+        {
+            StopGame();
+            GameExited?.Invoke(this, EventArgs.Empty);
+        }
+
         private void Update()
         {
             switch (_currentState)

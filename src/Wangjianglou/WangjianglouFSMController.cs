@@ -94,8 +94,15 @@ namespace RENNOTIA.Town.Wangjianglou
 
         [Inject]
         void Construct(){
-            
+            _exitButton.onClick.AddListener(OnExitButtonClicked);
+            _restartButton.onClick.AddListener(RestartGame);
         }
+
+		private void OnExitButtonClicked()
+		{
+			StopGame();
+			GameExited?.Invoke(this, EventArgs.Empty);
+		}
 
 		public void RaisePreparedEvent()
 		{

@@ -86,5 +86,19 @@ namespace Town.Tests
                 Assert.Empty(w.Faults);
             }
         }
+
+        [Theory]
+        [InlineData("QuavezaHouse.QuavezaHouseFSMController")]
+        [InlineData("Wangjianglou.WangjianglouFSMController")]
+        [InlineData("QuavezaOnFire.QuavezaOnFireGameController", ArCamera, Background)]
+        public void TheExitButtonTellsTheShellAndGoesBack(string root, params string[] lines)
+        {
+            using (var w = new World().Game("RENNOTIA.Town." + root, lines).Start().LoadGame().Input("click _exitButton"))
+            {
+                Assert.Contains(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(2,"));
+                Assert.Equal("Entry", w.ActiveScene);
+                Assert.Empty(w.Faults);
+            }
+        }
     }
 }
