@@ -73,7 +73,7 @@ namespace RENNOTIA.Town.RhythmGirl
             StartGameMenu();
             
             // Handlers are assigned, not added, so any earlier listener on these delegates is
-            // replaced.
+            // replaced; OnSongFinish, which GirlAnimationController also listens to, is added.
             _guitarGameplay.OnPerfect = (sender, args) =>
             {
                 _perfectCount++;
@@ -112,6 +112,7 @@ namespace RENNOTIA.Town.RhythmGirl
 
             // Only switches panels; pausing the song itself is not done here.
             _guitarGameplay.OnSongPause = (sender, args) => { StartPauseMenu(); };
+            _guitarGameplay.OnSongFinish += (sender, args) => { StartFinishMenu(); };
             _pauseUiPresenter.OnSongResume = (sender, args) => { StartInGameMenu(); };
         }
 

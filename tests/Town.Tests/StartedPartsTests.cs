@@ -7,6 +7,7 @@ using System.Reflection;
 using RENNOTIA.Town.CreationLegend;
 using RENNOTIA.Town.GameBlackTigerBridge;
 using RENNOTIA.Town.QuavezaOnFire;
+using RENNOTIA.Town.RhythmGirl;
 using RENNOTIA.Town.WaterSquare;
 using UnityEngine;
 using Xunit;
@@ -97,6 +98,27 @@ namespace Town.Tests
             {
                 Assert.Contains(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(2,"));
                 Assert.Equal("Entry", w.ActiveScene);
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
+        public void RhythmGirlsSongEndOpensTheFinishPanelWhoseBackButtonShowsTheSongMenu()
+        {
+            // The prefab's gameplay object carries the song player and holds the game's UI; the song ends within a frame.
+            using (var w = new World().Game("RENNOTIA.Town.RhythmGirl.RhythmGirlController", "_guitarGameplay=UnityEngine.AudioSource,"
+                + "RENNOTIA.Town.RhythmGirl.SongPlayer,RENNOTIA.Town.RhythmGirl.GuitarGameplay",
+                "_guitarGameplay/UI=RENNOTIA.Town.RhythmGirl.GameUIPresenter").Start().LoadGame())
+            {
+                var gameplay = Object.FindObjectOfType<RhythmGirlController>().transform.Find("_guitarGameplay").GetComponent<GuitarGameplay>();
+                var ui = gameplay.GetComponentInChildren<GameUIPresenter>();
+                gameplay.Playlist = new[] { new SongData { Name = "Short", Bpm = 60, BackgroundSong = AudioClip.Create("Short", 1, 1, 100, false) } };
+                gameplay.StartPlaying(0);
+                ui.StartInGameMenu();
+                w.Input("wait 0.5");
+                Assert.True(ui.FinishUiPresenter.gameObject.activeSelf && !ui.InGameUiPresenter.gameObject.activeSelf);
+                w.Input("click _backButton");
+                Assert.True(ui.StartUiPresenter.gameObject.activeSelf && !ui.FinishUiPresenter.gameObject.activeSelf);
                 Assert.Empty(w.Faults);
             }
         }
