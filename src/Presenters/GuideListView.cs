@@ -128,7 +128,7 @@ namespace RENNOTIA.Town.Presenters
             if (_currentSelected != null)
             {
                 // Only type 1 starts a game, matching the only type UpdateGameItems lists; every
-                // other type just closes the panel.
+                // other type closes the panel as its close button does, which restarts the tracker.
                 switch (_currentSelected.InteractiveType)
                 {
                     case 1:
@@ -140,7 +140,7 @@ namespace RENNOTIA.Town.Presenters
                         break;
                     default:
                         // 其他
-                        Close();
+                        CloseButton.onClick.Invoke();
                         break;
                 }
             }

@@ -122,5 +122,21 @@ namespace Town.Tests
                 Assert.Empty(w.Faults);
             }
         }
+
+        [Fact]
+        public void AfterADebrisItemsPlayButtonTheScanRecognisesItsTarget()
+        {
+            using (var w = new World().File("project-id", "7").File("activations.json", "[{\"InteractiveId\":30}]")
+                .Config("Interactive", "[{\"Id\":30,\"Name\":\"Bell\",\"InteractiveType\":6,\"ResourceId\":41}]")
+                .Config("InteractiveImage", "[{\"ImageId\":\"bell\",\"InteractiveId\":30}]").Config("Debris", "[{\"Id\":41,\"TrophyId\":5}]")
+                .Config("Trophy", "[{\"TrophyId\":5,\"TrophyName\":\"Bell tower\",\"ResourceId\":8}]").Config("Model", "[{\"Id\":8,\"ThumbnailId\":9}]")
+                .Config("Thumbnail", "[{\"Id\":9,\"FileName\":\"belltower.png\"}]").File("persistent/projects/project_7/thumbnail/belltower.png", "png")
+                .File("persistent/projects/project_7/vuforia/trackable.xml", "<QCARConfig><Tracking><ImageTarget name=\"bell\"/></Tracking></QCARConfig>"))
+            {
+                w.Start().Input(World.Command(0, "from-home"), "click _indicatorButton", "click ItemButton", "click PlayButton", "see bell");
+                Assert.True(GameObject.Find("ScanPresenter").transform.Find("_discoveredView").gameObject.activeSelf);
+                Assert.Empty(w.Faults);
+            }
+        }
     }
 }
