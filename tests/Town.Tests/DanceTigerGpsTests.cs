@@ -25,11 +25,12 @@ namespace Town.Tests
             "_heartUiPresenter/_scoreView/_scorePool/_scoreFlyerPrefab=RENNOTIA.Town.DanceBeat.ScoreFlyer",
             "HeartManager/HeartPrefab=UnityEngine.BoxCollider", "HeartManager/HeartBonusExploder=UnityEngine.BoxCollider",
             "HeartManager/ExplodeEffectPrefab=RENNOTIA.Town.DanceBeat.EffectFX", "HeartManager/FailedExplodeEffectPrefab=RENNOTIA.Town.DanceBeat.EffectFX" };
-        private static readonly string[] Tiger = ArCamera.Concat(new[] { "_rotationTips/_mainCameraTsfm=UnityEngine.Camera",
+        private static readonly string[] Tiger = ArCamera.Concat(new[] { "_gyroCamera2=UnityEngine.Camera", "_rotationTips/_mainCameraTsfm=UnityEngine.Camera",
             "_tigerGameStateController/_tigerModelController/_tigerAnimator=UnityEngine.Animator" }).ToArray();
         private static readonly string[] QuavezaGps = { "_quavezaModel=UnityEngine.Animator", "_drawLine/_logo=UnityEngine.SpriteRenderer",
             "_drawLine/_linePrefab=UnityEngine.LineRenderer", "_drawLine/_logoOutline/Mark0=UnityEngine.Collider2D",
             "_drawLine/_logoOutline/Mark1=UnityEngine.Collider2D", "_drawLine/_logoOutline/Mark2=UnityEngine.Collider2D" };
+        private static readonly string[] Legend = ArCamera.Concat(new[] { "=RENNOTIA.Town.CreationLegend.GreationLegendGameController {\"_voiceoverClips\":[\"voice0\",\"voice1\",\"voice2\",\"voice3\"]}" }).ToArray();
 
         private static World Load(Type root, string[] lines, Func<World, World> configs = null)
         {
@@ -53,7 +54,7 @@ namespace Town.Tests
             yield return new object[] { typeof(DanceBeatController), Dance, (Func<GameObject, bool>)(g => g.GetComponent<DanceBeatController>().RootGameObject == g) };
             yield return new object[] { typeof(BlackTigerBridgeGameController), Tiger,
                 (Func<GameObject, bool>)(g => Part<TigerStartController>(g.transform, "_tigerStartController").OnStartFinished != null) };
-            yield return new object[] { typeof(GreationLegendGameController), ArCamera, hint("请点击屏幕！") };
+            yield return new object[] { typeof(GreationLegendGameController), Legend, hint("请点击屏幕！") };
             yield return new object[] { typeof(GreationLegendGameController_gps), ArCamera, hint("请点击屏幕！") };
             yield return new object[] { typeof(QuavezaOnFireGameController), ArCamera, hint("请点击火柴！") };
             yield return new object[] { typeof(QuavezaOnFireGameController_gps), QuavezaGps, hint("请点击火盆！") };
@@ -320,10 +321,9 @@ namespace Town.Tests
         [Fact]
         public void CreationLegendLightsTheChaosOnTheFifthTapAndEndsAfterTheCameraSweep()
         {
-            using (var w = Load(typeof(GreationLegendGameController), ArCamera))
+            using (var w = Load(typeof(GreationLegendGameController), Legend))
             {
                 var game = Object.FindObjectOfType<GreationLegendGameController>();
-                Field<List<AudioClip>>(game, "_voiceoverClips").AddRange(Enumerable.Range(0, 4).Select(i => Clip("voice" + i, 1f)));
                 var chaos = new GameObject("Chaos") { tag = "chaos" };
                 var animator = Field<Animator>(game, "_chaosAnimator");
                 Tap(new GameObject("Stone"));
@@ -371,7 +371,7 @@ namespace Town.Tests
         [Fact]
         public void DrawLineTracesTheMarksInTurnFromAnyStartAndLightsTheFireWhenTheLoopIsClosed()
         {
-            using (var w = Load(typeof(QuavezaOnFireGameController_gps), QuavezaGps))
+            using (var w = Load(typeof(QuavezaOnFireGameController_gps), QuavezaGps, c => c.File("location.json", "{\"Latitude\":0,\"Longitude\":0}")))
             {
                 var game = Object.FindObjectOfType<QuavezaOnFireGameController_gps>();
                 var draw = Field<DrawLine>(game, "_drawLine");

@@ -29,16 +29,6 @@ namespace Town.Tests
             return new World().Game(root.FullName, lines).File("location.json", "{\"Latitude\":0.001,\"Longitude\":0}").Start().LoadGame().Input("wait 1");
         }
 
-        /// <summary>Creation Legend's four voiceover clips, inspector data that placeholders leave empty, put in by a prefab part.</summary>
-        public class VoiceoverClips : MonoBehaviour
-        {
-            private void Awake()
-            {
-                var clips = (List<AudioClip>)Field(GetComponentInParent<GreationLegendGameController>(), "_voiceoverClips");
-                clips.AddRange(Enumerable.Range(0, 4).Select(i => AudioClip.Create("voice" + i, 44100, 1, 44100, false)));
-            }
-        }
-
         [Fact]
         public void BlackTigerStartsItsIntroAndGyroAndItsEndReachesTheShell()
         {
@@ -57,7 +47,7 @@ namespace Town.Tests
         }
 
         [Theory]
-        [InlineData(typeof(GreationLegendGameController), "Clips=Town.Tests.StartedPartsTests+VoiceoverClips")]
+        [InlineData(typeof(GreationLegendGameController), "=RENNOTIA.Town.CreationLegend.GreationLegendGameController {\"_voiceoverClips\":[\"a\",\"b\",\"c\",\"d\"]}")]
         [InlineData(typeof(QuavezaOnFireGameController))]
         [InlineData(typeof(WaterSquareGameController), "_girlRoot/Girl")]
         public void AGyroGameTurnsTheGyroOnShowsItsSceneWithItsMusicAndPlays(Type root, params string[] lines)
