@@ -1,7 +1,6 @@
 // Issue 15: parts that nothing started: game preparation from the app's one StartGame, the exit buttons, Rhythm Girl's
 // finish panel, and the Scan tracker after a guide item's Play.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using RENNOTIA.Town.CreationLegend;
