@@ -40,7 +40,6 @@ public class ETCJoystick : MonoBehaviour
     internal override void ResetEngineState()
     {
         base.ResetEngineState();
-        onMove = new OnMoveHandler();
         axisX = new ETCAxis { enable = axisX.enable };
         axisY = new ETCAxis { enable = axisY.enable };
     }

@@ -55,7 +55,6 @@ namespace Picker
         internal override void ResetEngineState()
         {
             base.ResetEngineState();
-            onSelectItem = new ItemSelectEvent();
             _selected = null;
         }
     }

@@ -41,12 +41,5 @@ namespace HedgehogTeam.EasyTouch
             if (gesture.pickedObject == gameObject) onTouch.Invoke(gesture);
             else onTouchNotOverMe.Invoke(gesture);
         }
-
-        internal override void ResetEngineState()
-        {
-            base.ResetEngineState();
-            onTouch = new OnTouch();
-            onTouchNotOverMe = new OnTouchNotOverMe();
-        }
     }
 }

@@ -50,8 +50,6 @@ namespace UnityEngine.UI
         public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
         public virtual float value { get { return m_Value; } set { Set(value); } }
 
-        internal override void ResetEngineState() { base.ResetEngineState(); m_OnValueChanged = new SliderEvent(); }
-
         // Clamped to [minValue, maxValue] (rounded with wholeNumbers); onValueChanged fires only when the value changes.
         private void Set(float input)
         {
