@@ -107,7 +107,6 @@ namespace RENNOTIA.Town.WaterSquare
         /// </summary>
         private void Start()
         {
-            _propLayer.gameObject.SetActive(false);
             _girlRoot.transform.GetChild(0).gameObject.SetActive(false);
         }
 
@@ -121,6 +120,7 @@ namespace RENNOTIA.Town.WaterSquare
         private void EnterLocate()
         {
             _currentGameState = GameState.Locating;
+            _propLayer.gameObject.SetActive(false);
             _gyroCamera.SetGyroEnable(true);
             ShowGame();
         }
@@ -263,12 +263,12 @@ namespace RENNOTIA.Town.WaterSquare
         /// </summary>
         private void OnPlayingStart()
         {
-            // Hold wrap mode leaves the director paused on its last frame, and that paused state
-            // is how the end of a timeline is detected.
+            // With wrap mode None the director stops at the end of a timeline, and the Paused state
+            // it leaves is how that end is detected.
             if (_playableDirector.playableAsset==null)
             {
                 _playableDirector.playableAsset = _startTimeline;
-                _playableDirector.extrapolationMode = DirectorWrapMode.Hold;
+                _playableDirector.extrapolationMode = DirectorWrapMode.None;
                 _playableDirector.Play();
             }
             else if (_playableDirector.state==PlayState.Paused)
@@ -375,7 +375,7 @@ namespace RENNOTIA.Town.WaterSquare
             _girlModelAnimator.SetBool("isWalk",false);
             _currentPlayingState = currentPlayingSate;
             _playableDirector.playableAsset = timeline;
-            _playableDirector.extrapolationMode = DirectorWrapMode.Hold;
+            _playableDirector.extrapolationMode = DirectorWrapMode.None;
             _playableDirector.Play();
         }
         

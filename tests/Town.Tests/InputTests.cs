@@ -1,5 +1,5 @@
-// Issue 14: the host's input lines (tap, swipe, pinch, key, tilt) through the code that listens for them, a prefab's
-// data in its bundle file, and an exception in a handler logged while the next line still runs.
+// Issues 14 and 18: the host's input lines (tap, swipe, pinch, key, tilt) through the code that listens for them, a
+// prefab's data in its bundle file, and an exception in a handler logged while the next line still runs.
 using System.Linq;
 using RENNOTIA.Town.GameBlackTigerBridge;
 using RENNOTIA.Town.Presenters;
@@ -59,23 +59,41 @@ namespace Town.Tests
         }
 
         [Fact]
-        public void ASongGivenInTheBundleStartsFromItsButtonAndKeyPressesOnItsStringsScore()
+        public void TappingWaterSquaresPropsWalksTheGirlToEachWellAndTheLastEndsTheGame()
         {
-            var lines = new[] { "_startMarkerless=" + RhythmGirl + "StartMarkerless {\"GameUI\":\"_guitarGameplay/_gameUiPresenter\"}",
+            using (var w = new World().Game("RENNOTIA.Town.WaterSquare.WaterSquareGameController {\"_waterBailer\":\"_propLayer/WaterBailer\"," +
+                "\"_basket\":\"_propLayer/Basket\",\"_washboard\":\"_propLayer/Washboard\"}", "_propLayer/WaterBailer=UnityEngine.BoxCollider",
+                "_propLayer/Basket=UnityEngine.BoxCollider", "_propLayer/Washboard=UnityEngine.BoxCollider", "_girlRoot/Girl",
+                "_voidArCamera=UnityEngine.Camera", "_voidArCamera/Background=UnityEngine.MeshRenderer").Start().LoadGame())
+            {
+                w.Input("wait 2", "tap WaterBailer", "wait 5", "tap Basket", "wait 5", "tap Washboard");
+                Assert.DoesNotContain(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4,"));
+                w.Input("wait 5");
+                Assert.Contains(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4,"));
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        /// <summary>Rhythm Girl's prefab parts: its start button, a 4-second song with notes at its first and second seconds, and
+        /// four strings keyed A, S, D and F.</summary>
+        internal const string RhythmGirlRoot = RhythmGirl + "RhythmGirlController {\"_gameUiPresenter\":\"_guitarGameplay/_gameUiPresenter\"}";
+        internal static readonly string[] RhythmGirlParts = new[] { "_startMarkerless=" + RhythmGirl + "StartMarkerless {\"GameUI\":\"_guitarGameplay/_gameUiPresenter\"}",
                 "Start=UnityEngine.UI.Button {\"onClick\":[{\"target\":\"_startMarkerless\",\"method\":\"StartSLAM\"}]}",
                 "_guitarGameplay=UnityEngine.AudioSource," + RhythmGirl + "SongPlayer," + RhythmGirl + "KeyboardControl",
-                "_guitarGameplay=" + RhythmGirl + "GuitarGameplay {\"Playlist\":[{\"Name\":\"Song\",\"Band\":\"Band\",\"Bpm\":60,\"BackgroundSong\":\"song\"," +
-                    "\"Notes\":[{\"Time\":1,\"StringIndex\":0},{\"Time\":2,\"StringIndex\":1}]}]}",
+                "_guitarGameplay=" + RhythmGirl + "GuitarGameplay {\"Playlist\":[{\"Name\":\"Song\",\"Band\":\"Band\",\"Bpm\":60," +
+                    "\"BackgroundSong\":{\"name\":\"song\",\"length\":4},\"Notes\":[{\"Time\":1,\"StringIndex\":0},{\"Time\":2,\"StringIndex\":1}]}]}",
                 "_guitarGameplay/NotePrefab=UnityEngine.MeshRenderer", "Touch=" + RhythmGirl + "TouchButton",
                 "_guitarGameplay/_gameUiPresenter/SongButton=UnityEngine.UI.Button", "_guitarGameplay/_gameUiPresenter/SongButton/Label=UnityEngine.UI.Text",
-                "_guitarGameplay/_gameUiPresenter/_startUiPresenter=" + RhythmGirl + "StartUIPresenter {\"_songSelectButton\":\"_guitarGameplay/_gameUiPresenter/SongButton\"}" };
-            var strings = Enumerable.Range(1, 4).SelectMany(i => new[] { "Touch/StringButton_" + i + "=UnityEngine.UI.Button",
+                "_guitarGameplay/_gameUiPresenter/_startUiPresenter=" + RhythmGirl + "StartUIPresenter {\"_songSelectButton\":\"_guitarGameplay/_gameUiPresenter/SongButton\"}" }
+            .Concat(Enumerable.Range(1, 4).SelectMany(i => new[] { "Touch/StringButton_" + i + "=UnityEngine.UI.Button",
                 "_guitarGameplay/_stringButtonParent/StringButton" + i + "/Light",
-                "_guitarGameplay/_stringButtonParent/StringButton" + i + "=" + RhythmGirl + "StringButton {\"Key\":\"" + "ASDF"[i - 1] + "\"}" });
-            using (var w = new World().Game(RhythmGirl + "RhythmGirlController {\"_gameUiPresenter\":\"_guitarGameplay/_gameUiPresenter\"}",
-                lines.Concat(strings).ToArray()).Start().LoadGame())
+                "_guitarGameplay/_stringButtonParent/StringButton" + i + "=" + RhythmGirl + "StringButton {\"Key\":\"" + "ASDF"[i - 1] + "\"}" })).ToArray();
+
+        [Fact]
+        public void ASongGivenInTheBundleStartsFromItsButtonAndKeyPressesOnItsStringsScore()
+        {
+            using (var w = new World().Game(RhythmGirlRoot, RhythmGirlParts).Start().LoadGame())
             {
-                // Notes at the song's first and second seconds, on the strings keyed A and S.
                 w.Input("click Start", "click SongButton(Clone)", "wait 0.6", "key A", "wait 0.6", "key S");
                 var hud = Object.FindObjectOfType<InGameUIPresenter>().GetComponentsInChildren<Text>().Select(t => t.text);
                 Assert.Equal(new[] { "2", "0", "0", "0", "6" }, hud);

@@ -94,17 +94,12 @@ namespace Town.Tests
         [Fact]
         public void RhythmGirlsSongEndOpensTheFinishPanelWhoseBackButtonShowsTheSongMenu()
         {
-            // The prefab's gameplay object carries the song player and holds the game's UI; the song ends within a frame.
-            using (var w = new World().Game("RENNOTIA.Town.RhythmGirl.RhythmGirlController", "_guitarGameplay=UnityEngine.AudioSource,"
-                + "RENNOTIA.Town.RhythmGirl.SongPlayer,RENNOTIA.Town.RhythmGirl.GuitarGameplay",
-                "_guitarGameplay/UI=RENNOTIA.Town.RhythmGirl.GameUIPresenter").Start().LoadGame())
+            using (var w = new World().Game(InputTests.RhythmGirlRoot, InputTests.RhythmGirlParts).Start().LoadGame())
             {
-                var gameplay = Object.FindObjectOfType<RhythmGirlController>().transform.Find("_guitarGameplay").GetComponent<GuitarGameplay>();
-                var ui = gameplay.GetComponentInChildren<GameUIPresenter>();
-                gameplay.Playlist = new[] { new SongData { Name = "Short", Bpm = 60, BackgroundSong = AudioClip.Create("Short", 1, 1, 100, false) } };
-                gameplay.StartPlaying(0);
-                ui.StartInGameMenu();
-                w.Input("wait 0.5");
+                w.Input("click Start", "click SongButton(Clone)", "wait 3.5");
+                var ui = Object.FindObjectOfType<GameUIPresenter>();
+                Assert.False(ui.FinishUiPresenter.gameObject.activeSelf);
+                w.Input("wait 1");
                 Assert.True(ui.FinishUiPresenter.gameObject.activeSelf && !ui.InGameUiPresenter.gameObject.activeSelf);
                 w.Input("click _backButton");
                 Assert.True(ui.StartUiPresenter.gameObject.activeSelf && !ui.FinishUiPresenter.gameObject.activeSelf);

@@ -2,8 +2,9 @@
 // part of the prefab, "Child/Path" (empty for the root), then "=Full.Type.Name,Other.Type" for its components, then a
 // JSON object of serialized values, as JsonUtility.FromJsonOverwrite reads them, for the first component named or, with
 // none, for the GameObject itself (tag, active, layer). An object reference is a string: a part's child path, else the
-// name of a blank asset (a clip, a sprite, a prefab ...); a UnityEvent is a list of persistent calls,
-// {"target":"Child/Path","method":"Name"}, each a public method with no argument of a component at that path.
+// name of a blank asset (a clip, a sprite, a prefab ...); a blank clip with a length is {"name":"Song","length":4}
+// (seconds); a UnityEvent is a list of persistent calls, {"target":"Child/Path","method":"Name"}, each a public method
+// with no argument of a component at that path.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,6 +97,11 @@ namespace UnityEngine
                         unityEvent.AddPersistentCall(target, method(target));
                     }
                     return unityEvent;
+                }
+                if (reader.TokenType == JsonToken.StartObject && objectType == typeof(AudioClip))
+                {
+                    var clip = JObject.Load(reader);
+                    return AudioClip.Create((string)clip["name"], (int)((float)clip["length"] * 44100), 1, 44100, false);
                 }
                 var path = (string)reader.Value;
                 var found = Part(path);
