@@ -74,9 +74,9 @@ namespace Town.Tests
             }
         }
 
+        internal const string RhythmGirlRoot = RhythmGirl + "RhythmGirlController {\"_gameUiPresenter\":\"_guitarGameplay/_gameUiPresenter\"}";
         /// <summary>Rhythm Girl's prefab parts: its start button, a 4-second song with notes at its first and second seconds, and
         /// four strings keyed A, S, D and F.</summary>
-        internal const string RhythmGirlRoot = RhythmGirl + "RhythmGirlController {\"_gameUiPresenter\":\"_guitarGameplay/_gameUiPresenter\"}";
         internal static readonly string[] RhythmGirlParts = new[] { "_startMarkerless=" + RhythmGirl + "StartMarkerless {\"GameUI\":\"_guitarGameplay/_gameUiPresenter\"}",
                 "Start=UnityEngine.UI.Button {\"onClick\":[{\"target\":\"_startMarkerless\",\"method\":\"StartSLAM\"}]}",
                 "_guitarGameplay=UnityEngine.AudioSource," + RhythmGirl + "SongPlayer," + RhythmGirl + "KeyboardControl",
