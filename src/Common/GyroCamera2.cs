@@ -217,13 +217,14 @@ namespace RENNOTIA.Town.Common
             }
 
             // Ten per-frame samples are sorted, the two lowest and two highest dropped, and the
-            // middle six averaged.
+            // middle six averaged as directions, so headings either side of north average to
+            // north rather than south.
             values.Sort();
 
             values.RemoveRange(0, 2);
             values.RemoveRange(values.Count - 2,2);
 
-            float resultValue = values.Average();
+            float resultValue = Mathf.Atan2(values.Sum(v => Mathf.Sin(v * Mathf.Deg2Rad)), values.Sum(v => Mathf.Cos(v * Mathf.Deg2Rad))) * Mathf.Rad2Deg;
 
             fixedQuaternion = Quaternion.Euler(0, resultValue, 0);
         }

@@ -2,6 +2,8 @@
 // installers as the program joins them.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using RENNOTIA.Town.Presenters;
 using RENNOTIA.Town.Services;
 using RENNOTIA.Town.UI;
 using UnityEngine;
@@ -55,6 +57,24 @@ namespace Town.Tests
                 float distance;
                 Near(service.GetUnityPoint(101.5233841f, 25.0635688f, out distance) + Vector3.up * 10, models[0].position);
                 Assert.Empty(w.Errors);
+            }
+        }
+
+        [Fact]
+        public void FacingNorthTheSecondOpenTurnsTheCameraByTheHeadingAcrossZero()
+        {
+            using (var w = Data().Start("Look"))
+            {
+                w.Input("click _backButton", "wait 1", World.Command(2, ""));
+                var camera = Object.FindObjectOfType<GyroCameraPresenter>().GyroCamera2;
+                for (int i = 0; i < 12; i++)
+                {
+                    Input.compass.magneticHeading = i % 2 == 0 ? 358f : 2f;
+                    Engine.Tick();
+                }
+                Input.compass.magneticHeading = 0f;
+                var heading = (Quaternion)camera.GetType().GetField("fixedQuaternion", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(camera);
+                Assert.True(Quaternion.Angle(Quaternion.identity, heading) < 1f, heading.eulerAngles.ToString());
             }
         }
 
