@@ -8,6 +8,7 @@ namespace RENNOTIA.Town.Common
         private Vector3 everyMoved = Vector3.zero;
         private int count;
         private bool moveAvailable;
+        private Transform movedTsfm;
 
         private void Start()
         {
@@ -15,10 +16,11 @@ namespace RENNOTIA.Town.Common
         }
 
         /// <summary>
-        /// targetTsfm supplies the start position, while this object's localPosition is what moves.
+        /// targetTsfm supplies the start position and is the transform whose localPosition moves.
         /// </summary>
         public void StartMoving(Transform targetTsfm, Vector3 dest)
         {
+            movedTsfm = targetTsfm;
             destinationPosition = dest;
             everyMoved = ComputeEveryMoved(targetTsfm, ref count);
             moveAvailable = true;
@@ -43,12 +45,12 @@ namespace RENNOTIA.Town.Common
                     // stays pinned there until StopMoving.
                     Vector3 targetPosition = destinationPosition - count * everyMoved;
 
-                    transform.localPosition = targetPosition;
+                    movedTsfm.localPosition = targetPosition;
                     count -= 1;
                 }
                 else
                 {
-                    transform.localPosition = destinationPosition;
+                    movedTsfm.localPosition = destinationPosition;
                 }
             }
         }

@@ -61,6 +61,22 @@ namespace Town.Tests
             }
         }
 
+        [Fact]
+        public void AGyroGamesSceneLocatorEasesItsRootToTheScenesPoint()
+        {
+            using (var w = Load(typeof(QuavezaOnFireGameController), ArCamera, Background,
+                "Locator=RENNOTIA.Town.Common.SceneLocator,RENNOTIA.Town.Common.MoveGently {\"_updateRoot\":\"Root\"}", "Root"))
+            {
+                Object.FindObjectOfType<RENNOTIA.Town.Common.SceneLocator>().StartUpdateRoot();
+                w.Input("wait 2");
+                float distance;
+                var point = Object.FindObjectOfType<Zenject.SceneContext>().Container.Resolve<RENNOTIA.Town.Services.IGyroTagService>()
+                    .GetUnityPoint(116.33592, 40.057116, out distance);
+                Assert.True((GameObject.Find("Root").transform.localPosition - point).magnitude < 0.01f);
+                Assert.Equal(Vector3.zero, GameObject.Find("Locator").transform.localPosition);
+            }
+        }
+
         [Theory]
         [InlineData(typeof(GreationLegendGameController_gps))]
         [InlineData(typeof(QuavezaOnFireGameController_gps), "_drawLine/_logo=UnityEngine.SpriteRenderer")]
