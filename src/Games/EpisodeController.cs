@@ -58,9 +58,11 @@ namespace RENNOTIA.Town.Games
             _page = 0;
             //根据剧情条数，依次显示
             _currentCoroutine = StartCoroutine(ShowDialogue(_page));
-            // Listeners are added on every ShowEpisode call, so showing it again makes each click
-            // fire more than once.
+            // Listeners are removed before they are added, so showing it again leaves each click
+            // firing once.
+            _passButton.onClick.RemoveListener(OnPassButtonClick);
             _passButton.onClick.AddListener(OnPassButtonClick);
+            _bgButton.onClick.RemoveListener(Nextpage);
             _bgButton.onClick.AddListener(Nextpage);
         }
 
