@@ -292,8 +292,8 @@ namespace RENNOTIA.Town.Games
                     Debug.DrawLine(ray.origin, ray.direction*100,Color.yellow,0.1f);
                     // Eases toward the hit point at rate deltaTime*5, about 1/12 of the gap per
                     // frame at 60 fps, to smooth out jitter.
-                    TrackerPoint.transform.localPosition = Vector3.Lerp(
-                        TrackerPoint.transform.localPosition,
+                    TrackerPoint.transform.position = Vector3.Lerp(
+                        TrackerPoint.transform.position,
                         hit.point,Time.deltaTime*5);
                 }
             }

@@ -99,9 +99,11 @@ namespace RENNOTIA.Town.Presenters
             // Reset runs before InitData so tracking and panels start hidden whatever the previous
             // visit left behind.
             Reset();
-            // InitData appends to the existing list, so each Open adds another full set of
-            // selector items.
-            InitData();
+            // The selector items are built on the first Open only; later Opens re-sort them.
+            if (_modelSelectorItemViews.Count == 0)
+            {
+                InitData();
+            }
             SortItems();
         }
 
@@ -305,16 +307,16 @@ namespace RENNOTIA.Town.Presenters
                 return;
             }
 
-            // The id is stored before the bundle finishes loading, so a failed load still blocks
-            // another try for the same trophy.
+            // The id is stored before the bundle finishes loading; a failed load clears it again,
+            // so the same trophy can be tried once more.
             _currentTrophyId = trophyId;
             
             var path =
                 $"{Application.persistentDataPath}/projects/project_{_manifestService.ProjectId}/model/{modelItem.FileName}";
-            StartCoroutine(LoadBundleAsync(path));
+            StartCoroutine(LoadBundleAsync(path, trophyId));
         }
         
-        private IEnumerator LoadBundleAsync(string path)
+        private IEnumerator LoadBundleAsync(string path, int trophyId)
         {
             var bundleRequest = AssetBundle.LoadFromFileAsync(path);
             yield return bundleRequest;
@@ -324,6 +326,17 @@ namespace RENNOTIA.Town.Presenters
             if (bundle == null)
             {
                 Debug.Log("Failed to load AssetBunlde");
+                if (_currentTrophyId == trophyId)
+                {
+                    _currentTrophyId = 0;
+                }
+                yield break;
+            }
+
+            // A load overtaken by a later pick is dropped, so the model shown is the one picked last.
+            if (_currentTrophyId != trophyId)
+            {
+                bundle.Unload(true);
                 yield break;
             }
 
@@ -356,6 +369,7 @@ namespace RENNOTIA.Town.Presenters
             {
                 view.SetImage(payload.texture);
             }
+            payload.Dispose();
         }
 
         /// <summary>

@@ -51,8 +51,8 @@ namespace RENNOTIA.Town.UI
             {
                 // Lerp with Time.deltaTime * LocateLerpFactor eases toward the hit; at 60 fps and
                 // factor 5 each frame covers about 8% of the remaining distance. hit.point is in
-                // world space but is assigned as a local position.
-                TrackerPoint.transform.localPosition = Vector3.Lerp(TrackerPoint.transform.localPosition, hit.point,
+                // world space, and so is the position it sets.
+                TrackerPoint.transform.position = Vector3.Lerp(TrackerPoint.transform.position, hit.point,
                     Time.deltaTime * LocateLerpFactor);
             }
 

@@ -50,6 +50,17 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void OpeningThePhotoScreenAgainKeepsOneItemPerTrophy()
+        {
+            using (var w = Photo())
+            {
+                Object.FindObjectOfType<PhotoPresenter>().Open();
+                w.Input("wait 1");
+                Assert.Equal(new[] { 3, 4, 1, 2 }, Part("_selectorItemRoot").GetComponentsInChildren<ModelSelectorItemView>().Select(i => i.TrophyId));
+            }
+        }
+
+        [Fact]
         public void TheShellsTestFlagOwnsEveryTrophy()
         {
             using (var w = Photo("1"))
@@ -110,6 +121,18 @@ namespace Town.Tests
 
                 w.Input("click _homeButton", "wait 1");
                 Assert.Equal("Entry", w.ActiveScene);
+            }
+        }
+
+        [Fact]
+        public void AdjustingPutsTheModelOnThePlaneWhereTheTrackingMovedIt()
+        {
+            using (var w = Photo())
+            {
+                w.Input("click SelectButton 2", "click _locateButton");
+                ModelView.transform.position = new Vector3(0, 0, 5);
+                w.Input("tap TrackerPlaneCollider 5");
+                Assert.True((ModelView.TrackerPoint.transform.position - ModelView.TrackerPlaneCollider.transform.position).magnitude < 0.01f);
             }
         }
 
