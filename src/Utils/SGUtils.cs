@@ -21,6 +21,11 @@ namespace RENNOTIA.Town.Utils
         /// </summary>
         private static List<LoadImage> loadImages = new List<LoadImage>();
 
+        /// <summary>
+        /// The MonoBehaviour the loop last started on; its coroutine ends with it.
+        /// </summary>
+        private static MonoBehaviour loopOwner;
+
         public static string GetFileURL(string path)
         {
             if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer)
@@ -70,10 +75,12 @@ namespace RENNOTIA.Town.Utils
                 //为了解决加载图片absent问题
                 loadImages.Add(loadImage);
 
-                // Only the call that finds the queue empty starts the loop, on its own
-                // MonoBehaviour. Later calls just enqueue and the running loop picks them up.
-                if (loadImages.Count == 1)
+                // The call that finds the queue empty, or the loop's MonoBehaviour destroyed or
+                // inactive (which stops its coroutine), starts the loop on its own MonoBehaviour.
+                // Other calls just enqueue and the running loop picks them up.
+                if (loadImages.Count == 1 || loopOwner == null || !loopOwner.gameObject.activeInHierarchy)
                 {
+                    loopOwner = coroutineService;
                     coroutineService.StartCoroutine(IESetImage());
                 }
             }
@@ -94,9 +101,10 @@ namespace RENNOTIA.Town.Utils
                 {
                     loadImages.RemoveAt(0);
 
-                    if (request.texture != null)
+                    // The texture property makes a new texture on each read, so it is read once.
+                    Texture2D texture = request.texture;
+                    if (texture != null)
                     {
-                        Texture2D texture = request.texture as Texture2D;
                         SetImage(loadImage.SourceImage, texture);
                     }
                     else
@@ -155,9 +163,9 @@ namespace RENNOTIA.Town.Utils
 
             if (string.IsNullOrEmpty(request.error))
             {
-                if (request.texture != null)
+                Texture2D texture = request.texture;
+                if (texture != null)
                 {
-                    Texture2D texture = request.texture as Texture2D;
                     SetTexture(renderer, texture);
                 }
                 else
