@@ -1,10 +1,14 @@
 // Issue: the Game scene hosting a mini-game from its bundle, the Test scene, and GameService's rules.
 using System.IO;
 using System.Linq;
+using NodeCanvas.StateMachines;
+using RENNOTIA.Town.Games;
 using RENNOTIA.Town.Services;
 using RENNOTIA.Town.UI;
+using RENNOTIA.Town.Utils;
 using RENNOTIA.Town.ZhuluoBridge;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Zenject;
 
@@ -59,6 +63,54 @@ namespace Town.Tests
                 Assert.NotNull(Object.FindObjectOfType<ZhuluoBridgeFSMController>());
                 Assert.Null(GameObject.Find("zhuluo"));
                 Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
+        public void AnEpisodeShownAgainSendsItsFinishOncePerTap()
+        {
+            using (var w = new World().Game(Zhuluo, "Episode=RENNOTIA.Town.Games.EpisodeController {\"FSMController\":\"Fsm\",\"DialogueList\":[\"a\",\"b\"]}",
+                "Fsm=NodeCanvas.StateMachines.FSMOwner").Start().LoadGame().Input("wait 1"))
+            {
+                var episode = Object.FindObjectOfType<EpisodeController>();
+                episode.ShowEpisode();
+                w.Input("click _passButton");
+                episode.ShowEpisode();
+                w.Input("click _bgButton");
+                Assert.True(episode.gameObject.activeSelf);
+                w.Input("click _passButton");
+                Assert.Equal(2, Object.FindObjectOfType<FSMOwner>().ReceivedEvents.Count(e => e == "FinishEpisodeEvent"));
+            }
+        }
+
+        [Fact]
+        public void LocatingPutsTheTrackerPointOnThePlaneUnderAMovedParent()
+        {
+            using (var w = new World().Game("RENNOTIA.Town.QuavezaOnFire.QuavezaOnFireGameController", "_voidArCamera=UnityEngine.Camera",
+                "_voidArCamera/Background=UnityEngine.MeshRenderer", "Tracker=RENNOTIA.Town.Games.TrackerManager {\"ARCamera\":\"_voidArCamera\"," +
+                "\"TrackerPoint\":\"Moved/Point\",\"TrackerPlaneCollider\":\"Plane\"}", "Moved/Point", "Plane=UnityEngine.BoxCollider").Start().LoadGame())
+            {
+                GameObject.Find("Moved").transform.position = new Vector3(0, 0, 5);
+                GameObject.Find("Plane").transform.position = new Vector3(2, 0, 5);
+                Object.FindObjectOfType<TrackerManager>().IsLocatingStart = true;
+                w.Input("tap Plane 5");
+                Assert.True((GameObject.Find("Point").transform.position - new Vector3(2, 0, 5)).magnitude < 0.01f);
+            }
+        }
+
+        [Fact]
+        public void AnImageLoadCutOffWithItsOwnerLeavesLaterLoadsWorking()
+        {
+            using (var w = new World().File("a.png", "").Start())
+            {
+                var url = SGUtils.GetFileURL(Path.Combine(w.Dir, "a.png"));
+                var first = new GameObject("First").AddComponent<Image>();
+                var second = new GameObject("Second").AddComponent<Image>();
+                SGUtils.SetImage(first, first, url);
+                first.gameObject.SetActive(false);
+                SGUtils.SetImage(second, second, url);
+                w.Input("wait 0.1");
+                Assert.NotNull(second.sprite);
             }
         }
 
