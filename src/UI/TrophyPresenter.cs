@@ -156,8 +156,9 @@ namespace RENNOTIA.Town.UI
                 _currentModel.transform.SetParent(null);
                 Destroy(_currentModel);
                 _currentModel = null;
-                _currentTrophyId = 0;
             }
+            // Cleared even with no model yet, so a load still running is dropped when it ends.
+            _currentTrophyId = 0;
             
             Reset();
             gameObject.SetActive(false);
@@ -265,15 +266,15 @@ namespace RENNOTIA.Town.UI
                 return;
             }
             
-            // The id is set before the async load finishes; if that load fails, selecting the same
-            // trophy again will not retry.
+            // The id is set before the async load finishes; if that load fails it is cleared
+            // again, so selecting the same trophy retries.
             _currentTrophyId = trophyId;
             
             var bundlePath = $"{Application.persistentDataPath}/projects/project_{_manifestService.ProjectId}/model/{modelItem.FileName}";
-            _coroutingService.StartCoroutine(LoadBundleAsync(bundlePath));
+            _coroutingService.StartCoroutine(LoadBundleAsync(bundlePath, trophyId));
         }
 
-        private IEnumerator LoadBundleAsync(string path)
+        private IEnumerator LoadBundleAsync(string path, int trophyId)
         {
             var bundleRequest = AssetBundle.LoadFromFileAsync(path);
             yield return bundleRequest;
@@ -281,6 +282,18 @@ namespace RENNOTIA.Town.UI
             if (bundle == null)
             {
                 Debug.Log("Failed to load AssetBunlde");
+                if (_currentTrophyId == trophyId)
+                {
+                    _currentTrophyId = 0;
+                }
+                yield break;
+            }
+
+            // A load overtaken by a later pick, or by Close, is dropped, so only the model picked
+            // last is shown.
+            if (_currentTrophyId != trophyId)
+            {
+                bundle.Unload(true);
                 yield break;
             }
 
@@ -466,6 +479,7 @@ namespace RENNOTIA.Town.UI
             {
                 view.SetImage(payload.texture);
             }
+            payload.Dispose();
         }
 
         public void HandlePageSelected(GameObject target)
