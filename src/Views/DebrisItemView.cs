@@ -32,6 +32,8 @@ namespace RENNOTIA.Town.Views
 
         private Action<DebrisItemView> _listener;
 
+        private Sprite _sprite;
+
         private CoroutineService _coroutineService;
 
         [Inject]
@@ -55,9 +57,14 @@ namespace RENNOTIA.Town.Views
         public void SetImage(Texture2D texture)
         {
             // Each call creates a new sprite covering the whole texture with its pivot at the
-            // centre.
-            var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            ThumbnailButton.image.overrideSprite = sprite;
+            // centre, and destroys the previous one with its texture.
+            if (_sprite != null)
+            {
+                Destroy(_sprite.texture);
+                Destroy(_sprite);
+            }
+            _sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+            ThumbnailButton.image.overrideSprite = _sprite;
         }
         
         public void LoadImage(string path)
@@ -67,9 +74,11 @@ namespace RENNOTIA.Town.Views
 
         private IEnumerator LoadImageAsync(string path)
         {
+            var interactiveId = InteractiveId;
             WWW payload = new WWW(path);
             yield return payload;
-            if (string.IsNullOrEmpty(payload.error))
+            // A load that ends after this item was reused for another piece is dropped.
+            if (string.IsNullOrEmpty(payload.error) && InteractiveId == interactiveId)
             {
                 SetImage(payload.texture);
             }
@@ -84,14 +93,14 @@ namespace RENNOTIA.Town.Views
         {
             if (collected)
             {
-                // Collected pieces get the grey material; not-collected ones clear it back to the
-                // default.
-                ThumbnailButton.image.material = GreyMaterial;
+                // Collected pieces clear the material back to the default; not-collected ones get
+                // the grey material.
+                ThumbnailButton.image.material = null;
                 CollectText.text = CollectedString;
             }
             else
             {
-                ThumbnailButton.image.material = null;
+                ThumbnailButton.image.material = GreyMaterial;
                 CollectText.text = NotCollectedString;
             }
         }

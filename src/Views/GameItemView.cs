@@ -22,6 +22,8 @@ namespace RENNOTIA.Town.Views
         public int InteractiveId;
 
         private Action<GameItemView> _listener;
+
+        private Sprite _sprite;
             
         private CoroutineService _coroutineService;
 
@@ -45,8 +47,14 @@ namespace RENNOTIA.Town.Views
         
         public void SetImage(Texture2D texture)
         {
-            var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            ThumbnailButton.image.overrideSprite = sprite;
+            // The previous image's sprite and texture are destroyed, so a reused view keeps one.
+            if (_sprite != null)
+            {
+                Destroy(_sprite.texture);
+                Destroy(_sprite);
+            }
+            _sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+            ThumbnailButton.image.overrideSprite = _sprite;
         }
         
         /// <summary>
@@ -60,10 +68,12 @@ namespace RENNOTIA.Town.Views
 
         private IEnumerator LoadImageAsync(string path)
         {
+            var interactiveId = InteractiveId;
             WWW payload = new WWW(path);
             yield return payload;
-            // A failed download leaves the previous image unchanged.
-            if (string.IsNullOrEmpty(payload.error))
+            // A failed download leaves the previous image unchanged, and so does one that ends
+            // after this item was reused for another game.
+            if (string.IsNullOrEmpty(payload.error) && InteractiveId == interactiveId)
             {
                 SetImage(payload.texture);
             }

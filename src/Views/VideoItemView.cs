@@ -16,6 +16,7 @@ namespace RENNOTIA.Town.Views
         public Text NameText;
         public int InteractiveId;
         private Action<VideoItemView> _listener;
+        private Sprite _sprite;
 
         private CoroutineService _coroutineService;
 
@@ -35,8 +36,14 @@ namespace RENNOTIA.Town.Views
 
         public void SetImage(Texture2D texture)
         {
-            Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            ThumbnailButton.image.overrideSprite = sprite;
+            // The previous image's sprite and texture are destroyed, so a reused view keeps one.
+            if (_sprite != null)
+            {
+                Destroy(_sprite.texture);
+                Destroy(_sprite);
+            }
+            _sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+            ThumbnailButton.image.overrideSprite = _sprite;
         }
 
         public void LoadImage(string path)
@@ -48,13 +55,16 @@ namespace RENNOTIA.Town.Views
 
         private System.Collections.IEnumerator LoadImageAsync(string path)
         {
+            var interactiveId = InteractiveId;
             WWW www = new WWW(path);
             yield return www;
-            // On a failed load the previous image stays in place.
-            if (string.IsNullOrEmpty(www.error))
+            // On a failed load the previous image stays in place; a view reused for another video
+            // meanwhile keeps its own.
+            if (string.IsNullOrEmpty(www.error) && InteractiveId == interactiveId)
             {
                 SetImage(www.texture);
             }
+            www.Dispose();
         }
 
         public void SetName(string name)
