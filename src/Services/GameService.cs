@@ -20,8 +20,8 @@ namespace RENNOTIA.Town.Services
         /// </summary>
         private UserEventData _userEventData = new UserEventData();
         /// <summary>
-        /// The last serialized event payload. It is only replaced when EnterGame finds its item, so
-        /// an unknown id keeps the payload of the last game that was found.
+        /// The serialized event payload of the game entered last; EnterGame clears it for an id
+        /// missing from the manifest, so no event names an earlier game.
         /// </summary>
         private string _eventData = string.Empty;
         private GameAwardData _gameAwardData = new GameAwardData();
@@ -49,6 +49,10 @@ namespace RENNOTIA.Town.Services
                 _userEventData.dataTargetId = resultItem.Id;
                 _eventData = JsonConvert.SerializeObject(_userEventData);
             }
+            else
+            {
+                _eventData = string.Empty;
+            }
 
             // ISSUE #34 用户行为的通知.
             if (!string.IsNullOrEmpty(_eventData))
@@ -58,7 +62,7 @@ namespace RENNOTIA.Town.Services
         }
 
         /// <summary>
-        /// Nothing is raised until some EnterGame call has found its item.
+        /// Nothing is raised unless the last EnterGame call found its item.
         /// </summary>
         public void ExitGame()
         {
