@@ -377,6 +377,7 @@ namespace RENNOTIA.Town.Services
                 // The list is parsed from the downloaded text into CommentPoint objects with the
                 // field names matched.
                 targetPoints = JsonConvert.DeserializeObject<List<CommentPoint>>(www.text);
+                www.Dispose();
             }
             else
             {
@@ -433,6 +434,7 @@ namespace RENNOTIA.Town.Services
                 yield return www;
 			
                 targetPoints = JsonConvert.DeserializeObject<List<PhotoPoint>>(www.text);
+                www.Dispose();
             }
             else
             {

@@ -25,6 +25,7 @@ namespace RENNOTIA.Town.VoidAR
 		{
 			AndroidJavaObject javaClass = new AndroidJavaObject ("cn.voidar.engine.UnityActivityHelper");
 			javaClass.CallStatic ("setCallBack", new VoidARCallbackAndroid ());
+			javaClass.Dispose ();
 		}
 
 		public override int GetVideoWidth ()

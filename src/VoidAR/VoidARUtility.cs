@@ -129,9 +129,9 @@ namespace RENNOTIA.Town.VoidAR
 			Vector3 y = Vector3.Normalize(Vector3.Cross(z, x));
 
 			Matrix4x4 m = new Matrix4x4();
-			m.SetRow(0, new Vector4(x.x, y.x, z.x, -Vector3.Dot(pos, x)));
-			m.SetRow(1, new Vector4(x.y, y.y, z.y, -Vector3.Dot(pos, y)));
-			m.SetRow(2, new Vector4(x.z, y.z, z.z, -Vector3.Dot(pos, z)));
+			m.SetRow(0, new Vector4(x.x, x.y, x.z, -Vector3.Dot(pos, x)));
+			m.SetRow(1, new Vector4(y.x, y.y, y.z, -Vector3.Dot(pos, y)));
+			m.SetRow(2, new Vector4(z.x, z.y, z.z, -Vector3.Dot(pos, z)));
 			m.SetRow(3, new Vector4(0, 0, 0, 1));
 
 			return m;
