@@ -137,6 +137,13 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void TheLookAtMatrixTakesTheTargetOntoItsForwardAxis()
+        {
+            var m = VoidARUtility.GetLookAtMatrix(new Vector3(1, 2, 3), new Vector3(4, 6, 3), Vector3.up);
+            Assert.True((m.MultiplyPoint3x4(new Vector3(4, 6, 3)) - new Vector3(0, 0, 5)).magnitude < 0.001f);
+        }
+
+        [Fact]
         public void PinchScalesTheModelWithinItsLimitsAndOneFingerSwipesTurnIt()
         {
             using (var w = Photo())

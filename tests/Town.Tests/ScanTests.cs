@@ -177,6 +177,35 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void AListsDebrisItemGreysMissingPiecesAndItsGameAndVideoItemsKeepOnlyTheirOwnLatestThumbnail()
+        {
+            using (var w = Data().Start())
+            {
+                var container = ProjectContext.Instance.Container;
+                var debris = container.InstantiatePrefabForComponent<DebrisItemView>(Resources.Load<DebrisItemView>("Views/DebrisItemView"));
+                debris.SetCollected(true);
+                Assert.Null(debris.ThumbnailButton.image.material);
+                debris.SetCollected(false);
+                Assert.Same(debris.GreyMaterial, debris.ThumbnailButton.image.material);
+
+                var game = container.InstantiatePrefabForComponent<GameItemView>(Resources.Load<GameItemView>("Views/GameItemView"));
+                game.InteractiveId = 12;
+                game.LoadImage(new System.Uri(w.Persistent("projects/project_7/thumbnail/belltower.png")).AbsoluteUri);
+                game.InteractiveId = 20;
+                w.Input("wait 0.1");
+                Assert.Null(game.ThumbnailButton.image.overrideSprite);
+
+                var video = container.InstantiatePrefabForComponent<VideoItemView>(Resources.Load<VideoItemView>("Views/VideoItemView"));
+                video.LoadImage(new System.Uri(w.Persistent("projects/project_7/thumbnail/belltower.png")).AbsoluteUri);
+                w.Input("wait 0.1");
+                var first = video.ThumbnailButton.image.overrideSprite;
+                video.LoadImage(new System.Uri(w.Persistent("projects/project_7/thumbnail/belltower.png")).AbsoluteUri);
+                w.Input("wait 0.1");
+                Assert.True(first == null && first.texture == null && video.ThumbnailButton.image.overrideSprite != null);
+            }
+        }
+
+        [Fact]
         public void DiscoverServiceCountsProgressAndCompletionByTheDebrisConfig()
         {
             using (var w = Data().File("persistent/Discover-test-7", "[41,99]").Start())
