@@ -219,8 +219,9 @@ namespace RENNOTIA.Town.CreationLegend
             {
                 if (gesture.pickedObject.tag == "chaos")
                 {
-                    // Taps after the fifth are ignored, so ChaosLighten runs once from tapping.
-                    if (_tabCount >= 5)
+                    // Taps outside a game, after the fifth or after the countdown lit the object are
+                    // ignored, so ChaosLighten runs once a game.
+                    if (_tabCount >= 5 || _restTimeCount < 0 || _currentState != GameState.Gaming)
                     {
                         return;
                     }
@@ -270,7 +271,7 @@ namespace RENNOTIA.Town.CreationLegend
         {
             // Each full second with no tap lowers the countdown by one, so from 10 the object
             // lights by itself after ten seconds. Once any tap lands, the countdown stops.
-            _time += Time.fixedDeltaTime;
+            _time += Time.deltaTime;
             if (_tabCount == 0)
             {
                 if (_time >= 1)

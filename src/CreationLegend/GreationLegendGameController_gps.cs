@@ -162,6 +162,7 @@ namespace RENNOTIA.Town.CreationLegend
             _movieCamera.transform.localEulerAngles = Vector3.zero;
             _gpsCamera.gameObject.SetActive(true);
             _movieCamera.gameObject.SetActive(false);
+            ShowGameUI(true);
             _hitText.text = "请点击屏幕！";
             // Resets the countdown, the timer and the tap count, so a replay starts the same as
             // the first game.
@@ -225,6 +226,12 @@ namespace RENNOTIA.Town.CreationLegend
                 // is touch on the collider attach to game object ?
                 if (gesture.pickedObject.tag=="chaos")
                 {
+                    // Taps after the fifth or after the countdown lit the object are ignored, so
+                    // ChaosLighten runs once a game.
+                    if (_tabCount>=5 || _restTimeCount<0)
+                    {
+                        return;
+                    }
                     _chaosAnimator.SetTrigger("Tab");
                     _tabCount++;
                     if (_tabCount>=5)
@@ -282,7 +289,7 @@ namespace RENNOTIA.Town.CreationLegend
         /// </summary>
         private void RestTime()
         {
-            _time += Time.fixedDeltaTime;
+            _time += Time.deltaTime;
             // The countdown only advances while no tap has been made. The first tap freezes it for
             // the rest of the game.
             if (_tabCount == 0)

@@ -342,6 +342,60 @@ namespace Town.Tests
             }
         }
 
+        [Theory]
+        [InlineData(typeof(GreationLegendGameController))]
+        [InlineData(typeof(GreationLegendGameController_gps))]
+        public void CreationLegendLightsByItselfTenSecondsIntoAnUntappedGameAndEndsOnce(Type root)
+        {
+            using (var w = Load(root, root == typeof(GreationLegendGameController) ? Legend : ArCamera))
+            {
+                var game = (Component)Object.FindObjectOfType(root);
+                if (root == typeof(GreationLegendGameController_gps)) { Set(game, "_latitude", 31.2304); Set(game, "_longitude", 121.4737); }
+                var animator = Field<Animator>(game, "_chaosAnimator");
+                w.Input("wait 8");
+                Assert.False(animator.GetBool("isBroken"));
+                w.Input("wait 3");
+                Assert.True(animator.GetBool("isBroken"));
+                var chaos = new GameObject("Chaos") { tag = "chaos" };
+                for (int i = 0; i < 5; i++) Tap(chaos);
+                w.Input("wait 8");
+                Assert.Single(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4, "));
+                NoErrors(w);
+            }
+        }
+
+        [Fact]
+        public void CreationLegendCountsNoTapBeforeItsGameRuns()
+        {
+            using (var w = Load(typeof(GreationLegendGameController), Legend))
+            {
+                var game = Object.FindObjectOfType<GreationLegendGameController>();
+                var chaos = new GameObject("Chaos") { tag = "chaos" };
+                game.PrepareGame();
+                Engine.Tick();
+                for (int i = 0; i < 5; i++) Tap(chaos);
+                Assert.False(Field<Animator>(game, "_chaosAnimator").GetBool("isBroken"));
+                NoErrors(w);
+            }
+        }
+
+        [Fact]
+        public void CreationLegendGpsEndsOnceHoweverOftenTappedAndShowsItsViewAgainOnRestart()
+        {
+            using (var w = Load(typeof(GreationLegendGameController_gps), ArCamera))
+            {
+                var game = Object.FindObjectOfType<GreationLegendGameController_gps>();
+                var chaos = new GameObject("Chaos") { tag = "chaos" };
+                for (int i = 0; i < 7; i++) Tap(chaos);
+                w.Input("wait 8");
+                Assert.Single(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4, "));
+                Assert.False(Field<GameObject>(game, "_gameViewUI").activeSelf);
+                game.RestartGame();
+                Assert.True(Field<GameObject>(game, "_gameViewUI").activeSelf);
+                NoErrors(w);
+            }
+        }
+
         [Fact]
         public void QuavezaOnFireFeedsEachTappedMatchToTheFireAndEndsAfterTheThird()
         {
