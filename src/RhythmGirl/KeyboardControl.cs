@@ -102,7 +102,8 @@ namespace RENNOTIA.Town.RhythmGirl
             {
                 OnStringChange(stringIndex, true);
             }
-            else if (!btnPressed.IsPressed)
+            // A string still held by its key stays pressed when no touch is on it.
+            else if (!btnPressed.IsPressed && !Input.GetKey(StringKeys[stringIndex]))
             {
                 OnStringChange(stringIndex, false);
             }

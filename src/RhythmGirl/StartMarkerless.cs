@@ -34,6 +34,9 @@ namespace RENNOTIA.Town.RhythmGirl
 			VisualStage.SetActive(false);
 			GameUI.SetActive(false);
 			_arFlag = false;
+			// StartSLAM hid this object, so a restart shows it again for the preview.
+			gameObject.SetActive(true);
+			StartCoroutine(IESlam());
 		}
 
 		private IEnumerator IESlam()

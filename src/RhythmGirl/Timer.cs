@@ -10,6 +10,7 @@ namespace RENNOTIA.Town.RhythmGirl
     public class Timer
     {
         private List<TimerData> Timers;
+        private bool _running;
 
         public Timer()
         {
@@ -18,17 +19,20 @@ namespace RENNOTIA.Town.RhythmGirl
 
         public void StartTimer(string name)
         {
-            // Starting a timer first closes the previous one, so intervals never overlap.
+            // Starting a timer first closes the previous one if it still runs, so intervals never
+            // overlap.
             StopTimer();
             TimerData timer = new TimerData();
             timer.Time = Time.realtimeSinceStartup;
             timer.Name = name;
             Timers.Add(timer);
+            _running = true;
         }
         public void StopTimer()
         {
-            if (Timers.Count == 0)
+            if (Timers.Count == 0 || !_running)
                 return;
+            _running = false;
             // Turns the last entry's start timestamp into its elapsed duration.
             TimerData timer = Timers[Timers.Count - 1];
             timer.Time = Time.realtimeSinceStartup - timer.Time;

@@ -68,6 +68,52 @@ namespace Town.Tests
             Assert.False(Gameplay.GetComponent<SongPlayer>().IsPlaying());
         }
 
+        [Fact]
+        public void TheStagePreviewAppearsTwoSecondsAfterAStartAndAgainAfterARestart()
+        {
+            using (var w = new World().Game(InputTests.RhythmGirlRoot, InputTests.RhythmGirlParts).Start().LoadGame())
+            {
+                var slam = Object.FindObjectOfType<StartMarkerless>();
+                w.Input("wait 2.5");
+                Assert.True(slam.VisualStage.activeSelf);
+                w.Input("click Start");
+                Assert.True(slam.Stage.activeSelf && !slam.gameObject.activeSelf);
+                Object.FindObjectOfType<RhythmGirlController>().RestartGame();
+                w.Input("wait 2.5");
+                Assert.True(slam.VisualStage.activeSelf && !slam.Stage.activeSelf);
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
+        public void AHeldKeyKeepsItsStringPressedAndIsJustPressedInItsFirstFrameOnly()
+        {
+            Game(Song("Intro", 1));
+            var keys = Gameplay.GetComponent<KeyboardControl>();
+            Input.SetKey(KeyCode.A, true);
+            var frames = Enumerable.Range(0, 3).Select(_ => { Engine.Tick(); return keys.WasButtonJustPressed(0) + "/" + keys.IsButtonPressed(0); }).ToList();
+            Input.SetKey(KeyCode.A, false);
+            Engine.Tick();
+            Assert.Equal(new[] { "True/True", "False/True", "False/True" }, frames);
+            Assert.False(keys.IsButtonPressed(0));
+        }
+
+        [Fact]
+        public void ATimerStartedAfterAStopKeepsTheStoppedInterval()
+        {
+            Engine.Reset();
+            var timer = new RENNOTIA.Town.RhythmGirl.Timer();
+            timer.StartTimer("a");
+            Engine.Run(1f);
+            timer.StopTimer();
+            Engine.Run(2f);
+            timer.StartTimer("b");
+            Engine.Run(0.5f);
+            timer.StopTimer();
+            Assert.Equal(1f, timer.GetTime("a"), 1);
+            Assert.Equal(1.5f, timer.GetTotalTime(), 1);
+        }
+
         private static GuitarGameplay Gameplay { get { return Object.FindObjectOfType<GuitarGameplay>(); } }
 
         private static SongData Song(string name, int seconds, params float[] beats)
