@@ -27,12 +27,11 @@ namespace RENNOTIA.Town.Toast
             _camera = RENNOTIA.Town.Common.Singleton<ToastController>.Instance.transform.Find("VoidARCamera")
                 .GetComponent<Camera>();
             _collider = GetComponent<Collider>();
-            // The start position is a world position, while MoveUp tweens the local Y from its
-            // value.
+            // The start position is a local position, as MoveUp tweens the local Y from its value.
             _originPosition = new Vector3(
-                transform.position.x,
-                transform.position.y,
-                transform.position.z
+                transform.localPosition.x,
+                transform.localPosition.y,
+                transform.localPosition.z
             );
         }
 
@@ -87,7 +86,7 @@ namespace RENNOTIA.Town.Toast
         /// </summary>
         public void ResetBowl()
         {
-            transform.position = _originPosition;
+            transform.localPosition = _originPosition;
             _isAvailable = true;
             gameObject.SetActive(false);
         }

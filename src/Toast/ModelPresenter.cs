@@ -46,7 +46,8 @@ namespace RENNOTIA.Town.Toast
             _leadView.Init();
 
             // With no current model, all ordinary models have spoken, so the button moves the
-            // story on to the lead dance.
+            // story on to the lead dance. The listener of an earlier Init is removed first.
+            _talkButton.onClick.RemoveAllListeners();
             _talkButton.onClick.AddListener(() =>
             {
                 // 대중춤일 때 예외처리

@@ -241,6 +241,42 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void ToastsTalkButtonSendsOneEventAClickWhenTheCeremonyIsShownAgain()
+        {
+            using (var w = new World().Game("RENNOTIA.Town.Toast.ToastController", new[] { "VoidARCamera=UnityEngine.Camera" }
+                .Concat(Figure("Lead", "LeadView")).Concat(Figure("Man", "ModelView")).ToArray()).Start().LoadGame())
+            {
+                var game = Object.FindObjectOfType<ToastController>();
+                game.ShowPeople();
+                game.ResetGame();
+                game.ShowPeople();
+                game.ShowTip();
+                Child(game, "_modelPresenter/_talkButton").SetActive(true);
+                var sent = game.FSMController.ReceivedEvents.Count;
+                w.Input("click _talkButton");
+                Assert.Equal(new[] { "TalkEvent" }, game.FSMController.ReceivedEvents.Skip(sent));
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
+        public void ToastsBowlRisesHalfAUnitFromWhereItStandsUnderARaisedParent()
+        {
+            using (var w = new World().Game("RENNOTIA.Town.Toast.ToastController", "VoidARCamera=UnityEngine.Camera").Start().LoadGame())
+            {
+                var table = new GameObject("Table").transform;
+                table.position = new Vector3(0, 2, 0);
+                var bowl = Object.Instantiate(Child(Object.FindObjectOfType<ToastController>(), "_modelPresenter/_bowlPointerPresenter"), table);
+                bowl.GetComponent<BowlPointerPresenter>().MoveUp();
+                w.Input("wait 2.5");
+                Assert.Equal(0.5f, bowl.transform.localPosition.y, 3);
+                bowl.GetComponent<BowlPointerPresenter>().ResetBowl();
+                Assert.Equal(0f, bowl.transform.localPosition.y, 3);
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
         public void EmbroideryCyclesColoursSavesAndSharesThePictureAndRewardsIt()
         {
             using (var w = Award(new World().Game("RENNOTIA.Town.Embroidery.EmbroideryGameController",
