@@ -20,6 +20,7 @@ namespace RENNOTIA.Town.Embroidery
 
         private void Start()
         {
+            InitButton();
         }
 
         /// <summary>
@@ -36,8 +37,7 @@ namespace RENNOTIA.Town.Embroidery
         }
 
         /// <summary>
-        /// InitButton is never called in this class, so the click cycling only works if something
-        /// else calls it.
+        /// Called once from Start: each click moves to the next colour, wrapping to the first.
         /// </summary>
         private void InitButton()
         {

@@ -35,7 +35,7 @@ namespace RENNOTIA.Town.Embroidery
 
         public EventHandler OnReward;
 
-        private const string DateFormatter = "hh-mm-ss_dd-MM-yy";
+        private const string DateFormatter = "HH-mm-ss_dd-MM-yy";
         private const string FileFormatter = "Alvolio_{0}.png";
 
         private const string title = "title";
@@ -155,6 +155,7 @@ namespace RENNOTIA.Town.Embroidery
             CanvasGameObject.SetActive(true);
 
             SaveScreenshot(texture);
+            Destroy(texture);
         }
 
         /// <summary>
@@ -339,8 +340,8 @@ namespace RENNOTIA.Town.Embroidery
         }
 
         /// <summary>
-        /// The name has second-level resolution on a 12-hour clock without AM/PM, so two saves in
-        /// one second, or twelve hours apart, overwrite the same file.
+        /// The name has second-level resolution on a 24-hour clock, so two saves in one second
+        /// overwrite the same file.
         /// </summary>
         private void SaveScreenshot(Texture2D texture)
         {
@@ -355,6 +356,8 @@ namespace RENNOTIA.Town.Embroidery
 
         public void Open()
         {
+            // Cancel hid the whole view, which must be active for the capture coroutine.
+            gameObject.SetActive(true);
             _savePanel.SetActive(true);
         }
 

@@ -321,6 +321,10 @@ namespace Town.Tests
                 Assert.True(File.Exists(saved));
                 w.Input("click _wechatButton");
                 Assert.Equal("ShareImage(Wechat, " + saved + ", title, content)", w.ShellCalls.Last());
+                // A cancelled save view opens again for the next save; a click on the chosen pattern gives it its next colour.
+                w.Input("click _cancelButton", "click _button", "click _saveButton", "wait 1");
+                Assert.Equal(2, w.ShellCalls.Count(c => c.StartsWith("SavePhotoToAlbum(")));
+                Assert.Equal(Color.blue, Child(game, "_saveView/_cloths/Cloth").GetComponent<Image>().color);
 
                 w.Input("click _rewardButton");
                 Assert.True(Child(game, "_rewardPresenter/_endPanel").activeSelf);
