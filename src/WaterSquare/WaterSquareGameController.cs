@@ -188,6 +188,9 @@ namespace RENNOTIA.Town.WaterSquare
             }
 
             _isWaterBailerTab = false;
+            // A walk still under way from an earlier game is stopped, so it cannot change this one.
+            StopAllCoroutines();
+            _girlRoot.transform.DOKill();
             
             // Overwritten a few lines later with Start, so each new game begins with the opening
             // timeline.

@@ -4,7 +4,9 @@ using System.Linq;
 using RENNOTIA.Town.GameBlackTigerBridge;
 using RENNOTIA.Town.Presenters;
 using RENNOTIA.Town.RhythmGirl;
+using RENNOTIA.Town.WaterSquare;
 using UnityEngine;
+using UnityEngine.Playables;
 using UnityEngine.UI;
 using Xunit;
 
@@ -58,18 +60,36 @@ namespace Town.Tests
             }
         }
 
+        private static readonly string[] WaterSquare = { "RENNOTIA.Town.WaterSquare.WaterSquareGameController {\"_waterBailer\":\"_propLayer/WaterBailer\"," +
+                "\"_basket\":\"_propLayer/Basket\",\"_washboard\":\"_propLayer/Washboard\"}", "_propLayer/WaterBailer=UnityEngine.BoxCollider",
+                "_propLayer/Basket=UnityEngine.BoxCollider", "_propLayer/Washboard=UnityEngine.BoxCollider", "_girlRoot/Girl",
+                "_voidArCamera=UnityEngine.Camera", "_voidArCamera/Background=UnityEngine.MeshRenderer" };
+
         [Fact]
         public void TappingWaterSquaresPropsWalksTheGirlToEachWellAndTheLastEndsTheGame()
         {
-            using (var w = new World().Game("RENNOTIA.Town.WaterSquare.WaterSquareGameController {\"_waterBailer\":\"_propLayer/WaterBailer\"," +
-                "\"_basket\":\"_propLayer/Basket\",\"_washboard\":\"_propLayer/Washboard\"}", "_propLayer/WaterBailer=UnityEngine.BoxCollider",
-                "_propLayer/Basket=UnityEngine.BoxCollider", "_propLayer/Washboard=UnityEngine.BoxCollider", "_girlRoot/Girl",
-                "_voidArCamera=UnityEngine.Camera", "_voidArCamera/Background=UnityEngine.MeshRenderer").Start().LoadGame())
+            using (var w = new World().Game(WaterSquare[0], WaterSquare.Skip(1).ToArray()).Start().LoadGame())
             {
                 w.Input("wait 2", "tap WaterBailer", "wait 5", "tap Basket", "wait 5", "tap Washboard");
                 Assert.DoesNotContain(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4,"));
                 w.Input("wait 5");
                 Assert.Contains(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4,"));
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
+        public void RestartingWaterSquareDuringAWalkLeavesTheNewGameAtItsStart()
+        {
+            using (var w = new World().Game(WaterSquare[0], WaterSquare.Skip(1).ToArray()).Start().LoadGame())
+            {
+                var game = Object.FindObjectOfType<WaterSquareGameController>();
+                game.transform.Find("_firstWellTransform").position = new Vector3(0, 0, 5);
+                w.Input("wait 2", "tap WaterBailer", "wait 1");
+                game.RestartGame();
+                w.Input("wait 4");
+                Assert.Equal(Vector3.zero, game.transform.Find("_girlRoot").localPosition);
+                Assert.Equal("_startTimeline", game.transform.Find("_playableDirector").GetComponent<PlayableDirector>().playableAsset.name);
                 Assert.Empty(w.Faults);
             }
         }
