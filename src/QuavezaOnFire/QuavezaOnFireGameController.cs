@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using DG.Tweening;
 using HedgehogTeam.EasyTouch;
 using RENNOTIA.Town.Common;
@@ -57,6 +58,7 @@ namespace RENNOTIA.Town.QuavezaOnFire
     
         private GameState _currentState;
         private int _tapCount;
+        private readonly List<GameObject> _flyingMatches = new List<GameObject>();
 
         private void Start()
         {
@@ -204,10 +206,12 @@ namespace RENNOTIA.Town.QuavezaOnFire
         
         private void On_SimpleTap(Gesture gesture)
         {
-            // Only objects named exactly "Match" count; other picked objects are ignored.
-            if (gesture.pickedObject != null && gesture.pickedObject.name == "Match")
+            // Only objects named exactly "Match" count, and a match already flying to the fire does
+            // not count again; other picked objects are ignored.
+            if (gesture.pickedObject != null && gesture.pickedObject.name == "Match" && !_flyingMatches.Contains(gesture.pickedObject))
             {
                 var match = gesture.pickedObject;
+                _flyingMatches.Add(match);
 
                 // Volume climbs 0.2, 0.3, 0.6, 1.0 across taps and stays at 1.0 after that.
                 if (_voiceoverAudioSource.volume < 0.3f)
@@ -242,6 +246,7 @@ namespace RENNOTIA.Town.QuavezaOnFire
 
             _fire.transform.localScale += new Vector3(0.2f,0.2f,0.2f);
             match.SetActive(false);
+            _flyingMatches.Remove(match);
 
         }
         

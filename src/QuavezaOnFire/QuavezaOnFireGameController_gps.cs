@@ -304,14 +304,14 @@ namespace RENNOTIA.Town.QuavezaOnFire
         private int _restTimeCount = 10;
 
         /// <summary>
-        /// After 10 untapped seconds this starts the outline as if tapped. It adds fixedDeltaTime
-        /// while running from Update, so the timing follows the fixed step, not the frame rate.
+        /// After 10 untapped seconds this starts the outline as if tapped. It adds the frame time
+        /// while running from Update, so the timing follows real seconds at any frame rate.
         /// </summary>
         private void RestTime()
         {
             if (!_isTab)
             {
-                _time += Time.fixedDeltaTime;
+                _time += Time.deltaTime;
                 if (_time >= 1)
                 {
                     // Clamps at 0 so the auto-start check below sees exactly 0 once.

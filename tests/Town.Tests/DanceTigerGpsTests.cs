@@ -423,6 +423,21 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void QuavezaOnFireCountsAMatchTappedAgainInFlightOnce()
+        {
+            using (var w = Load(typeof(QuavezaOnFireGameController), ArCamera))
+            {
+                var game = Object.FindObjectOfType<QuavezaOnFireGameController>();
+                var match = new GameObject("Match");
+                for (int i = 0; i < 3; i++) Tap(match);
+                w.Input("wait 4");
+                Assert.True((Field<GameObject>(game, "_fire").transform.localScale - new Vector3(0.4f, 0.4f, 0.4f)).magnitude < 1e-4f);
+                Assert.False(Ended(w) || Field<GameObject>(game, "_quavezaModel").activeSelf);
+                NoErrors(w);
+            }
+        }
+
+        [Fact]
         public void DrawLineTracesTheMarksInTurnFromAnyStartAndLightsTheFireWhenTheLoopIsClosed()
         {
             using (var w = Load(typeof(QuavezaOnFireGameController_gps), QuavezaGps, c => c.File("location.json", "{\"Latitude\":0,\"Longitude\":0}")))
