@@ -126,6 +126,8 @@ namespace RENNOTIA.Town.DanceBeat
 
         private void OnTouchStart(Gesture gesture)
         {
+            // A second finger on a heart already held is ignored.
+            if (_isAvailable) return;
             _isAvailable = true;
             // Only the finger that started the hold can release it.
             _fingerIndex = gesture.fingerIndex;

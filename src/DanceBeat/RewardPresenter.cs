@@ -79,7 +79,7 @@ namespace RENNOTIA.Town.DanceBeat
             }
             catch (Exception e)
             {
-                Console.WriteLine(e);
+                Debug.LogException(e);
                 _gameAwardData = null;
             }
         }
@@ -101,8 +101,8 @@ namespace RENNOTIA.Town.DanceBeat
         }
         
         /// <summary>
-        /// Image and name are only filled when award data was found; the score is always written,
-        /// even when the lookup failed.
+        /// Image and name are filled when award data was found, else cleared; the score is always
+        /// written, even when the lookup failed.
         /// </summary>
         public void SetAward(int score)
         {
@@ -111,6 +111,11 @@ namespace RENNOTIA.Town.DanceBeat
             {
                 SetImage();
                 SetName();
+            }
+            else
+            {
+                _thumbnailImage.sprite = null;
+                _awardNameText.text = string.Empty;
             }
 
             SetScore(score);
