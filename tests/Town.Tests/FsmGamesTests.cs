@@ -241,6 +241,42 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void ToastsTalkButtonSendsOneEventAClickWhenTheCeremonyIsShownAgain()
+        {
+            using (var w = new World().Game("RENNOTIA.Town.Toast.ToastController", new[] { "VoidARCamera=UnityEngine.Camera" }
+                .Concat(Figure("Lead", "LeadView")).Concat(Figure("Man", "ModelView")).ToArray()).Start().LoadGame())
+            {
+                var game = Object.FindObjectOfType<ToastController>();
+                game.ShowPeople();
+                game.ResetGame();
+                game.ShowPeople();
+                game.ShowTip();
+                Child(game, "_modelPresenter/_talkButton").SetActive(true);
+                var sent = game.FSMController.ReceivedEvents.Count;
+                w.Input("click _talkButton");
+                Assert.Equal(new[] { "TalkEvent" }, game.FSMController.ReceivedEvents.Skip(sent));
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
+        public void ToastsBowlRisesHalfAUnitFromWhereItStandsUnderARaisedParent()
+        {
+            using (var w = new World().Game("RENNOTIA.Town.Toast.ToastController", "VoidARCamera=UnityEngine.Camera").Start().LoadGame())
+            {
+                var table = new GameObject("Table").transform;
+                table.position = new Vector3(0, 2, 0);
+                var bowl = Object.Instantiate(Child(Object.FindObjectOfType<ToastController>(), "_modelPresenter/_bowlPointerPresenter"), table);
+                bowl.GetComponent<BowlPointerPresenter>().MoveUp();
+                w.Input("wait 2.5");
+                Assert.Equal(0.5f, bowl.transform.localPosition.y, 3);
+                bowl.GetComponent<BowlPointerPresenter>().ResetBowl();
+                Assert.Equal(0f, bowl.transform.localPosition.y, 3);
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
         public void EmbroideryCyclesColoursSavesAndSharesThePictureAndRewardsIt()
         {
             using (var w = Award(new World().Game("RENNOTIA.Town.Embroidery.EmbroideryGameController",
@@ -285,6 +321,10 @@ namespace Town.Tests
                 Assert.True(File.Exists(saved));
                 w.Input("click _wechatButton");
                 Assert.Equal("ShareImage(Wechat, " + saved + ", title, content)", w.ShellCalls.Last());
+                // A cancelled save view opens again for the next save; a click on the chosen pattern gives it its next colour.
+                w.Input("click _cancelButton", "click _button", "click _saveButton", "wait 1");
+                Assert.Equal(2, w.ShellCalls.Count(c => c.StartsWith("SavePhotoToAlbum(")));
+                Assert.Equal(Color.blue, Child(game, "_saveView/_cloths/Cloth").GetComponent<Image>().color);
 
                 w.Input("click _rewardButton");
                 Assert.True(Child(game, "_rewardPresenter/_endPanel").activeSelf);
