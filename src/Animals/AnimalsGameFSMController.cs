@@ -314,6 +314,8 @@ namespace RENNOTIA.Town.Animals
                     _modelButtons[i].GetComponent<Image>().sprite = _thumbnailList[randomTemp];
                     _modelButtons[i].GetComponent<Image>().color = new Color(1, 1, 1, 1);
 
+                    // The last round's listener holds its old model, so it goes before this one is added.
+                    _modelButtons[i].onClick.RemoveAllListeners();
                     _modelButtons[i].onClick.AddListener(() => OnModelButtonClick(ButtonIndex,Model, _controller));
 
                 }

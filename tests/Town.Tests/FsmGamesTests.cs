@@ -197,6 +197,29 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void AnimalsDealtAgainOnARestartShowOnlyTheNewModelOnAClick()
+        {
+            using (var w = new World().Game("RENNOTIA.Town.Animals.AnimalsGameFSMController {\"_modelButtons\":[\"B0\"],\"_animalsPrefabList\":[\"Cat\"],\"_thumbnailList\":[\"cat\"]}",
+                "B0=UnityEngine.UI.Button,UnityEngine.UI.Image,RENNOTIA.Town.Animals.AnimalsButtonFSMController", "_animalRoot/Cat", "Cat=UnityEngine.BoxCollider").Start())
+            {
+                w.LoadGame();
+                var game = Object.FindObjectOfType<AnimalsGameFSMController>();
+                var button = Child(game, "B0").GetComponent<AnimalsButtonFSMController>();
+                button.Model = null;
+                button.FSMController.AddState("Image", new AnimalsButtonUnselectAction());
+                button.FSMController.AddState("Model", new AnimalsButtonSelectedAction());
+                button.FSMController.AddTransition("Image", "SelectedEvent", "Model");
+                // The first round deals, then the restart deals again before any click.
+                new AnimalsStartAction().Execute(game, null);
+                new AnimalsStartAction().Execute(game, null);
+                w.Input("click B0");
+                Assert.True(button.Model.activeSelf);
+                Assert.Single(Child(game, "_UIModelRoot").transform.Cast<Transform>(), m => m.gameObject.activeSelf);
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
         public void ToastOffersEachFigureOnceThenTheDanceAndRewardsTheCeremony()
         {
             using (var w = Award(new World().Game("RENNOTIA.Town.Toast.ToastController", new[] { "VoidARCamera=UnityEngine.Camera" }
