@@ -448,7 +448,7 @@ namespace RENNOTIA.Town.BravirenHouse
 
         public void GuideFinger()
         {
-            guideFinger.transform.position = guideFingerPosition;
+            guideFinger.transform.localPosition = guideFingerPosition;
             guideFinger.SetActive(true);
             SetEffect(xiangziObj, true);
             // Loops forever; the tween is not stored, so hiding the finger leaves it running.

@@ -257,6 +257,25 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void BravirenGuideFingerStartsFromItsRestingPlaceUnderAMovedParent()
+        {
+            using (var w = LoadGame("RENNOTIA.Town.BravirenHouse.BravirenHouseFSMController_slam", ArCamera("VoidARCamera").Concat(new[] {
+                "xiangziObj=UnityEngine.Animator", "collectionUICtr=UnityEngine.UI.Image" }).ToArray()))
+            {
+                var game = Object.FindObjectOfType<BravirenHouseFSMController_slam>();
+                game.transform.position = new Vector3(1, 2, 3);
+                game.StartTimelineAsset.fixedDuration = 1;
+                Path(game.FSMController, new[] { "StartEvent", null }, new BravirenHouseInitAction_slam(), new BravirenHousePrepareAction_slam(), new BravirenHouseStartAction_slam());
+                w.Input("wait 0.1");
+                game.StartBtnListen();
+                w.Input("wait 1.5");
+                Assert.True(game.guideFinger.activeSelf);
+                // Its loop runs from where it rests to a tenth of a unit ahead.
+                for (int i = 0; i < 30; i++, Engine.Tick()) Assert.InRange(game.guideFinger.transform.localPosition.magnitude, 0f, 0.101f);
+            }
+        }
+
+        [Fact]
         public void AudioSourceManagerPoolsFreeSourcesBesideTheMusicAndStopsByClipName()
         {
             var manager = new AudioSourceManager(new GameObject("Audio"));
