@@ -152,6 +152,9 @@ namespace RENNOTIA.Town.BravirenHouse
             rewardBgBtn.onClick.AddListener(RewardBgBtnListen);
             restartBtn.gameObject.SetActive(false);
             exitBtn.gameObject.SetActive(false);
+            // The finger's resting position is captured once, before any tween moves it, and
+            // restored by GuideFinger before each new looping tween.
+            guideFingerPosition = guideFinger.transform.localPosition;
             SetUnactive();
 
             rankingBtn.onClick.AddListener(RankingBtnListen);
@@ -188,9 +191,6 @@ namespace RENNOTIA.Town.BravirenHouse
         public void SetUnactive()
         {
             guideFinger.SetActive(false);
-            // The finger's resting position is captured here and restored by GuideFinger before
-            // each new looping tween.
-            guideFingerPosition = guideFinger.transform.localPosition;
             collectionUICtr.gameObject.SetActive(false);
             zidianObj.SetActive(false);
             zhitiaoObj.SetActive(false);
@@ -448,10 +448,13 @@ namespace RENNOTIA.Town.BravirenHouse
 
         public void GuideFinger()
         {
+            // The last round's endless loop is killed first, so loops do not stack on the finger.
+            guideFinger.transform.DOKill();
             guideFinger.transform.localPosition = guideFingerPosition;
             guideFinger.SetActive(true);
             SetEffect(xiangziObj, true);
-            // Loops forever; the tween is not stored, so hiding the finger leaves it running.
+            // Loops forever; the tween is not stored, so hiding the finger leaves it running
+            // until the next call.
             var move = guideFinger.transform.DOLocalMove(guideFingerPosition + guideFinger.transform.forward * 0.1f, 1.0f);
             move.SetLoops(-1);
         }
@@ -492,7 +495,7 @@ namespace RENNOTIA.Town.BravirenHouse
 
         /// <summary>
         /// Box opening: sound, drum appears after 1 s, then after 1.4 s more it flies to the target
-        /// and the cure timeline starts, 2.4 s in all.
+        /// and the cure timeline starts, 2.4 s in all, unless a tap on the drum did so first.
         /// </summary>
         private IEnumerator IDrumLogic()
         {
@@ -501,6 +504,8 @@ namespace RENNOTIA.Town.BravirenHouse
             Drum.SetActive(true);
             SetEffect(xiangziObj, false);
             yield return new WaitForSeconds(1.4f);
+            // A tap on the drum in the wait has already sent it and started the cure.
+            if (PlayableDirector.playableAsset == CureTimelineAsset) yield break;
             Drum.transform.DOMove(DrunTargetTransform.position, 0.5f);
             Invoke("DeactiveDrum", 0.5f);
             Debug.Log("--------SetPlayableAsset : agent.CureTimelineAsset");

@@ -19,8 +19,10 @@ namespace RENNOTIA.Town.BravirenHouse
         public void Play(AudioSource tmpAudio)
         {
             audioSource = tmpAudio;
-            // Swapping the clip replaces whatever that source was playing.
+            // Swapping the clip replaces whatever that source was playing; a pooled source may
+            // still be set to loop by an earlier PlayLoop.
             audioSource.clip = audioClip;
+            audioSource.loop = false;
             audioSource.Play();
         }
 
@@ -33,8 +35,7 @@ namespace RENNOTIA.Town.BravirenHouse
 
             audioSource = tmpAudio;
             audioSource.clip = audioClip;
-            // Loop is set only here; Play leaves the source's loop flag as it is, so a reused
-            // looping source keeps looping.
+            // Loop is set here; Play clears it again.
             audioSource.loop = true;
             audioSource.Play();
         }

@@ -20,6 +20,7 @@ namespace RENNOTIA.Town.GameCalabash
         {
             audioSource = tmpAudio;
             audioSource.clip = this.audioClip;
+            audioSource.loop = false;
             audioSource.Play();
         }
         public void PlayLoop(AudioSource tmpAudio)
