@@ -62,8 +62,8 @@ namespace RENNOTIA.Town.GameShootSun
                 
                 // Pitch follows the current vertical speed over Power so the arrow noses down as
                 // it falls; negated because a positive X rotation in Unity tips the forward axis
-                // downward.
-                currentAngle.x = -1 * Mathf.Asin((MoveSpeed.y + GritySpeed.y) / Power) * Mathf.Rad2Deg;
+                // downward. Once it falls faster than Power it points straight down.
+                currentAngle.x = -1 * Mathf.Asin(Mathf.Clamp((MoveSpeed.y + GritySpeed.y) / Power, -1f, 1f)) * Mathf.Rad2Deg;
                 transform.localEulerAngles = new Vector3(currentAngle.x, tempAngle.y, tempAngle.z);
             }
         }

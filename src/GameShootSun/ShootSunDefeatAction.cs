@@ -18,8 +18,7 @@ namespace RENNOTIA.Town.GameShootSun
 
         protected override void OnExecute()
         {
-            // Reports the result right away; DefeatLogic raises it again after two seconds, so
-            // listeners get GameEnded twice on defeat.
+            // Reports the result right away; DefeatLogic only shows it two seconds later.
             this.agent.RaiseFinishedEvent();
             this.DefeatGame();
             // Restart is shown at once, before the defeat text that appears two seconds later.
@@ -59,7 +58,6 @@ namespace RENNOTIA.Town.GameShootSun
             yield return new WaitForSeconds(2);
             // "1" selects the defeat message in ShowFinishUI; any other value gives the win text.
             this.agent.ShowFinishUI(true, "1");
-            this.agent.RaiseFinishedEvent();
             this.agent.shootSunAudioPlay.StopBgm();
             this.agent.shootSunAudioPlay.Play("shootSun_defeat");
         }

@@ -84,6 +84,44 @@ namespace Town.Tests
             }
         }
 
+        // Shoot the Sun played through its start: arrows of 10 a second at full charge, falling at 5 a second per second.
+        private static World PlayShootSun(ActionTask last, string lastEvent)
+        {
+            var w = LoadGame("RENNOTIA.Town.GameShootSun.ShootSunFSMController", "=RENNOTIA.Town.GameShootSun.ShootSunFSMController {\"maxFlyDistance\":30,\"maxFlyTime\":3,\"gravity\":5,\"HP\":100}",
+                "_heroCamera=UnityEngine.Skybox,CameraRot", "_heroCamera/Bow", "_heroCamera/ShootPoint", "_arrowPrefab=RENNOTIA.Town.GameShootSun.ArrowHit",
+                "addForce/_progressSlider/Fill=UnityEngine.UI.Image");
+            var game = Object.FindObjectOfType<ShootSunFSMController>();
+            Path(game.FSMController, new[] { "StartEvent", lastEvent }, new ShootSunInitAction(), new ShootSunStartAction(), last);
+            return w.Input("wait 0.1", "click _start", "wait 3");
+        }
+
+        [Fact]
+        public void AnArrowShotLevelNosesDownAsItFallsThroughItsLife()
+        {
+            using (var w = PlayShootSun(new ShootSunFinishAction(), "FinishEvent"))
+            {
+                var game = Object.FindObjectOfType<ShootSunFSMController>();
+                EasyTouch.Raise(EasyTouch.EvtType.On_TouchDown, new Gesture());
+                w.Input("wait 1");
+                EasyTouch.Raise(EasyTouch.EvtType.On_TouchUp, new Gesture());
+                var arrow = game.shootSunFactory.arrowHits.Single(a => a.gameObject.activeSelf).transform;
+                w.Input("wait 3");
+                Assert.False(float.IsNaN(arrow.rotation.w));
+                Assert.Equal(90f, arrow.eulerAngles.x, 1);
+            }
+        }
+
+        [Fact]
+        public void ShootTheSunReportsADefeatOnce()
+        {
+            using (var w = PlayShootSun(new ShootSunDefeatAction(), "DefeatEvent"))
+            {
+                Object.FindObjectOfType<ShootSunFSMController>().CurrentHP = 0;
+                w.Input("wait 3");
+                Assert.Single(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4, "));
+            }
+        }
+
         [Fact]
         public void TheBowChargesWhileHeldAndAShortReleaseFiresTheDefaultShotAfterTheCooldown()
         {
