@@ -205,7 +205,7 @@ namespace RENNOTIA.Town.GameShootSun
             _heroAnimator.SetBool(AnimationIsStart, true);
 
             // On the first start the scene camera is still on and gets the flight; after a restart
-            // the hero camera is already active, so only the UI is shown.
+            // the hero camera is already active, so only the UI is shown and the time starts.
             if (_sceneCamera.gameObject.activeSelf)
             {
                 StartCoroutine(TurnScene());
@@ -214,6 +214,7 @@ namespace RENNOTIA.Town.GameShootSun
             {
                 _frontSight.SetActive(true);
                 _progressImage.gameObject.SetActive(true);
+                _lastGameStartTime = Time.realtimeSinceStartup;
             }
         }
 
@@ -228,7 +229,7 @@ namespace RENNOTIA.Town.GameShootSun
             if (GameEnded != null)
             {
                 // Real time, so it ignores Time.timeScale; counted from the end of the camera
-                // flight.
+                // flight, or from the restart.
                 _gameResultEventArgs.Time = Time.realtimeSinceStartup - _lastGameStartTime;
                 GameEnded(this, _gameResultEventArgs);
             }
@@ -320,7 +321,7 @@ namespace RENNOTIA.Town.GameShootSun
         private void CheckShootResult()
         {
             // Checked every frame in Game; FinishGame leaves Game, so it fires once.
-            if (_shootedCount==CountThreshold)
+            if (_shootedCount>=CountThreshold)
             {
                 FinishGame();
             }

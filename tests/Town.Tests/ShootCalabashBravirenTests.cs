@@ -2,6 +2,7 @@
 // Graph assets are not written: a test builds the states of the path it follows from the games' real actions.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using HedgehogTeam.EasyTouch;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
@@ -119,6 +120,29 @@ namespace Town.Tests
                 Object.FindObjectOfType<ShootSunFSMController>().CurrentHP = 0;
                 w.Input("wait 3");
                 Assert.Single(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4, "));
+            }
+        }
+
+        [Fact]
+        public void ShootTheSunTimesARestartedRoundFromTheRestart()
+        {
+            using (var w = LoadGame("RENNOTIA.Town.GameShootSun.ShootSunGameController",
+                "=RENNOTIA.Town.GameShootSun.ShootSunGameController {\"_voiceoverClips\":[\"locate\",\"press\",\"release\",\"hit\",\"finish\"]}"))
+            {
+                var game = Object.FindObjectOfType<ShootSunGameController>();
+                var times = new List<float>();
+                game.GameEnded += (sender, e) => times.Add(e.Time);
+                // The hits' count, as the arrows' hits would set it.
+                var hits = typeof(ShootSunGameController).GetField("_shootedCount", BindingFlags.Instance | BindingFlags.NonPublic);
+                w.Input("wait 3");
+                hits.SetValue(game, game.CountThreshold);
+                w.Input("wait 10");
+                game.RestartGame();
+                w.Input("wait 1");
+                hits.SetValue(game, game.CountThreshold);
+                w.Input("wait 0.1");
+                Assert.Equal(2, times.Count);
+                Assert.InRange(times[1], 1f, 1.3f);
             }
         }
 
