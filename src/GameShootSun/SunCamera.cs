@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace RENNOTIA.Town.GameShootSun
@@ -140,16 +141,26 @@ namespace RENNOTIA.Town.GameShootSun
         public void SetGyroEnable(bool isEnable)
         {
             // On iPhone the compass heading turns the parent so the scene starts aligned with
-            // magnetic north; the gyro is switched off while the compass starts and enabled again
-            // just below.
+            // magnetic north, once the compass has a reading; the gyro is switched off while the
+            // compass starts and enabled again just below.
             if (isEnable && Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 Input.gyro.enabled = false;
                 Input.compass.enabled = true;
-                var parent = this.transform.parent;
-                parent.localRotation = Quaternion.Euler(0, Input.compass.magneticHeading, 0);
+                StartCoroutine(IEAlignToNorth());
             }
             Input.gyro.enabled = isEnable;
+        }
+
+        private IEnumerator IEAlignToNorth()
+        {
+            // Heading reads 0 until the compass has data, so the turn waits for a nonzero value.
+            while (Input.compass.magneticHeading == 0.0f)
+            {
+                yield return null;
+            }
+            var parent = this.transform.parent;
+            parent.localRotation = Quaternion.Euler(0, Input.compass.magneticHeading, 0);
         }
 
     }

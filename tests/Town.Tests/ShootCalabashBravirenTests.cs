@@ -147,6 +147,25 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void TheSunCameraOnAnIPhoneTurnsItsParentToTheFirstCompassReading()
+        {
+            using (var w = LoadGame("RENNOTIA.Town.GameShootSun.ShootSunGameController", "Sky/Camera=RENNOTIA.Town.GameShootSun.SunCamera"))
+            {
+                var camera = Object.FindObjectOfType<SunCamera>();
+                Application.platform = RuntimePlatform.IPhonePlayer;
+                try
+                {
+                    camera.SetGyroEnable(true);
+                    w.Input("wait 0.1");
+                    Input.compass.magneticHeading = 90;
+                    w.Input("wait 0.1");
+                    Assert.Equal(90f, camera.transform.parent.localEulerAngles.y, 2);
+                }
+                finally { Application.platform = RuntimePlatform.Android; Input.compass.magneticHeading = 0; }
+            }
+        }
+
+        [Fact]
         public void TheBowChargesWhileHeldAndAShortReleaseFiresTheDefaultShotAfterTheCooldown()
         {
             using (var w = new World().Start())
