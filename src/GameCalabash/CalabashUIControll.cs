@@ -8,32 +8,31 @@ namespace RENNOTIA.Town.GameCalabash
     public class CalabashUIControll : MonoBehaviour
     {
         /// <summary>
-        /// The object argument is ignored; the listener is always attached to this component's own
-        /// GameObject.
+        /// Each call appends a new PointerDown entry to the given object, so registering the same
+        /// action twice makes it fire twice per press.
         /// </summary>
         public void AddPointerDownListen(GameObject objName, UnityAction<BaseEventData> action)
         {
             GameObject obj = objName;
-            AddPointerDownListen(action);
-        }
-
-        /// <summary>
-        /// Each call appends a new PointerDown entry, so registering the same action twice makes it
-        /// fire twice per press.
-        /// </summary>
-        public void AddPointerDownListen(UnityAction<BaseEventData> action)
-        {
-            // Reuses an existing EventTrigger so earlier entries on this object are kept.
-            EventTrigger trigger = gameObject.GetComponent<EventTrigger>();
+            // Reuses an existing EventTrigger so earlier entries on that object are kept.
+            EventTrigger trigger = obj.GetComponent<EventTrigger>();
             if (trigger == null)
             {
-                trigger = gameObject.AddComponent<EventTrigger>();
+                trigger = obj.AddComponent<EventTrigger>();
             }
             EventTrigger.Entry entry = new EventTrigger.Entry();
             entry.eventID = EventTriggerType.PointerDown;
             entry.callback = new EventTrigger.TriggerEvent();
             entry.callback.AddListener(action);
             trigger.triggers.Add(entry);
+        }
+
+        /// <summary>
+        /// The same on this component's own GameObject.
+        /// </summary>
+        public void AddPointerDownListen(UnityAction<BaseEventData> action)
+        {
+            AddPointerDownListen(gameObject, action);
         }
     }
 }

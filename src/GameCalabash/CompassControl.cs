@@ -24,19 +24,8 @@ namespace RENNOTIA.Town.GameCalabash
 
         private void Update()
         {
-            // These two checks cancel out: an active compass is switched off and then straight
-            // back on, so every frame ends with it shown and the sensor enabled.
-            if (_compass.activeSelf)
-            {
-                _compass.SetActive(false);
-                Input.compass.enabled = false;
-            }
-
-            if (!_compass.activeSelf)
-            {
-                _compass.SetActive(true);
-                Input.compass.enabled = true;
-            }
+            // The panel stays as Start or its owner left it; the sensor runs only while it shows.
+            Input.compass.enabled = _compass.activeSelf;
 
             Compass();
         }

@@ -296,6 +296,22 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void CalabashPointerDownListenersGoOnTheObjectNamedAndTheCompassPanelStaysHidden()
+        {
+            using (var w = LoadGame("RENNOTIA.Town.GameCalabash.CalabashFSMGameController", ArCamera("VoidARCamera").Concat(new[] {
+                "Ui=RENNOTIA.Town.GameCalabash.CalabashUIControll", "Ui/Go=UnityEngine.UI.Image", "Compass=RENNOTIA.Town.GameCalabash.CompassControl" }).ToArray()))
+            {
+                var ui = Object.FindObjectOfType<CalabashUIControll>();
+                int presses = 0;
+                ui.AddPointerDownListen(ui.transform.Find("Go").gameObject, data => presses++);
+                w.Input("tap Go");
+                Assert.Equal(1, presses);
+                w.Input("wait 1");
+                Assert.False(Object.FindObjectOfType<CompassControl>().transform.Find("_compass").gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
         public void BravirenFillsTheCollectionSlotsThenTheKeySlotAndTheKeyOpensTheBox()
         {
             using (var w = LoadGame("RENNOTIA.Town.BravirenHouse.BravirenHouseFSMController_slam", ArCamera("VoidARCamera").Concat(new[] {
