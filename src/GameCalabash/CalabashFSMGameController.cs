@@ -377,6 +377,9 @@ namespace RENNOTIA.Town.GameCalabash
                     // _animalMatchCount just before this wave starts.
                     if (_animalMatchCount <= 3)
                     {
+                        // As in the obstacle wave, a wave still running at FinishGame stops.
+                        if (isFinish)
+                            yield break;
                         if (_gridList[index].ObstacleItem != null)
                         {
                             if (!_gridList[index].ObstacleItem.gameObject.activeSelf)
@@ -575,12 +578,12 @@ namespace RENNOTIA.Town.GameCalabash
         public void CompleteMatchAnimal()
         {
             calabashGridControl.CloseAnimalItem();
+            currentEnergy = 0;
             energySlider.value = currentEnergy / maxEnergy;
             isAnimalGrid = false;
             isAnimalBegin = false;
             gridIndex = 0;
             matchTimer = 0;
-            currentEnergy = 0;
         }
 
         IEnumerator CompleteMatchAddScore()
