@@ -405,10 +405,11 @@ namespace RENNOTIA.Town.ZhuluoBridge
         private void Update()
         {
             // Extra gravity along the dinosaur's up axis is added each frame while it is in the
-            // air. When grounded the body is put to sleep so it does not drift.
+            // air, scaled by the frame's share of a physics step so the pull per second does not
+            // depend on the frame rate. When grounded the body is put to sleep so it does not drift.
             if (_isAddGravity)
             {
-                _rigidbody.AddForce(_dinosaur.transform.up * -9.8f);
+                _rigidbody.AddForce(_dinosaur.transform.up * -9.8f * Time.deltaTime / Time.fixedDeltaTime);
             }
             else
             {

@@ -53,41 +53,53 @@ namespace Town.Tests
             }
         }
 
+        /// <summary>The bridge game loaded and its graph built (locate, hatch, then touch, charge, jump and judge, a box at a time), played to its start.</summary>
+        private static ZhuluoBridgeFSMController PlayZhuluo(World w)
+        {
+            w.LoadGame();
+            var game = Object.FindObjectOfType<ZhuluoBridgeFSMController>();
+            // The box prefab's inspector data: its tag and its edge marker half a box from the centre.
+            var box = Child(game, "_boxPrefab");
+            box.tag = "box";
+            box.transform.Find("Edge").localPosition = new Vector3(0.5f, 0, 0);
+            var fsm = game.FSMController;
+            fsm.AddState("Init", new ZhuluoBridgeInitAction());
+            fsm.AddState("Locate", new ZhuluoBridgeLocateAction());
+            fsm.AddState("Start", new ZhuluoBridgeStartAction());
+            fsm.AddState("TouchStart", new ZhuluoBridgeTouchStartAction());
+            fsm.AddState("TouchDown", new ZhuluoBridgeTouchDownAction());
+            fsm.AddState("TouchUp", new ZhuluoBridgeTouchUpAction());
+            fsm.AddState("Succeed", new ZhuluoBridgeSucceedAction());
+            fsm.AddState("FixDir", new ZhuluoBridgeFixDirAction());
+            fsm.AddState("Fail", new ZhuluoBridgeFailAction());
+            fsm.AddTransition("Init", "LocatedEvent", "Locate");
+            fsm.AddTransition("Locate", "StartEvent", "Start");
+            fsm.AddTransition("Start", "TouchStartEvent", "TouchStart");
+            fsm.AddTransition("TouchStart", null, "TouchDown");
+            fsm.AddTransition("TouchDown", "TouchUpEvent", "TouchUp");
+            fsm.AddTransition("TouchUp", "SucceedEvent", "Succeed");
+            fsm.AddTransition("TouchUp", "FailEvent", "Fail");
+            fsm.AddTransition("Succeed", "NextEvent", "FixDir");
+            fsm.AddTransition("FixDir", "TouchStartEvent", "TouchStart");
+            w.Input("wait 0.1");
+            fsm.SendEvent("LocatedEvent");
+            w.Input("wait 3");
+            return game;
+        }
+
+        private static World Zhuluo()
+        {
+            return new World().Game("RENNOTIA.Town.ZhuluoBridge.ZhuluoBridgeFSMController", "_boxPrefab=UnityEngine.BoxCollider,UnityEngine.Animator",
+                "_boxPrefab/Centre", "_boxPrefab/Edge", "_boxPrefab/Flower", "_dinosaur/Body=UnityEngine.Animator").Start();
+        }
+
         [Fact]
         public void ZhuluoChargesTheJumpJudgesTheLandingScoresAndPlacesTheNextBox()
         {
-            using (var w = new World().Game("RENNOTIA.Town.ZhuluoBridge.ZhuluoBridgeFSMController", "_boxPrefab=UnityEngine.BoxCollider,UnityEngine.Animator",
-                "_boxPrefab/Centre", "_boxPrefab/Edge", "_boxPrefab/Flower", "_dinosaur/Body=UnityEngine.Animator").Start())
+            using (var w = Zhuluo())
             {
-                w.LoadGame();
-                var game = Object.FindObjectOfType<ZhuluoBridgeFSMController>();
-                // The box prefab's inspector data: its tag and its edge marker half a box from the centre.
-                var box = Child(game, "_boxPrefab");
-                box.tag = "box";
-                box.transform.Find("Edge").localPosition = new Vector3(0.5f, 0, 0);
-                // The graph: locate, hatch, then touch, charge, jump and judge, a box at a time.
+                var game = PlayZhuluo(w);
                 var fsm = game.FSMController;
-                fsm.AddState("Init", new ZhuluoBridgeInitAction());
-                fsm.AddState("Locate", new ZhuluoBridgeLocateAction());
-                fsm.AddState("Start", new ZhuluoBridgeStartAction());
-                fsm.AddState("TouchStart", new ZhuluoBridgeTouchStartAction());
-                fsm.AddState("TouchDown", new ZhuluoBridgeTouchDownAction());
-                fsm.AddState("TouchUp", new ZhuluoBridgeTouchUpAction());
-                fsm.AddState("Succeed", new ZhuluoBridgeSucceedAction());
-                fsm.AddState("FixDir", new ZhuluoBridgeFixDirAction());
-                fsm.AddState("Fail", new ZhuluoBridgeFailAction());
-                fsm.AddTransition("Init", "LocatedEvent", "Locate");
-                fsm.AddTransition("Locate", "StartEvent", "Start");
-                fsm.AddTransition("Start", "TouchStartEvent", "TouchStart");
-                fsm.AddTransition("TouchStart", null, "TouchDown");
-                fsm.AddTransition("TouchDown", "TouchUpEvent", "TouchUp");
-                fsm.AddTransition("TouchUp", "SucceedEvent", "Succeed");
-                fsm.AddTransition("TouchUp", "FailEvent", "Fail");
-                fsm.AddTransition("Succeed", "NextEvent", "FixDir");
-                fsm.AddTransition("FixDir", "TouchStartEvent", "TouchStart");
-                w.Input("wait 0.1");
-                fsm.SendEvent("LocatedEvent");
-                w.Input("wait 3");
                 Assert.Equal("Start", fsm.currentStateName);
                 Assert.Equal("当前得分：0", Child(game, "_scoreText").GetComponent<Text>().text);
 
@@ -127,6 +139,25 @@ namespace Town.Tests
                 Assert.Equal(2, boxes.childCount);
                 Assert.False(touch.pickedObject.GetComponent<Collider>().enabled);
                 Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
+        public void ZhuluoPullsTheAirborneDinosaurDownAtTheSameRateWhateverTheFrameRate()
+        {
+            using (var w = Zhuluo())
+            {
+                var game = PlayZhuluo(w);
+                var touch = new Gesture { pickedObject = Child(game, "_touchCollider") };
+                var body = Child(game, "_rigidbody").GetComponent<Rigidbody>();
+                EasyTouch.Raise(EasyTouch.EvtType.On_TouchStart, touch);
+                w.Input("wait 1");
+                EasyTouch.Raise(EasyTouch.EvtType.On_TouchUp, touch);
+                var launch = body.velocity;
+                var time = Time.time;
+                // Frames of 1/30 s, physics steps of 1/50 s: each second in the air takes 9.8 off the up speed.
+                w.Input("wait 1");
+                Assert.Equal(launch.y - 9.8f * (Time.time - time), body.velocity.y, 2);
             }
         }
 
