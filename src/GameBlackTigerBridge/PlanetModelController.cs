@@ -69,7 +69,8 @@ namespace RENNOTIA.Town.GameBlackTigerBridge
 			{
 				for (int i = 0; i < paths.Length; i++)
 				{
-					paths[i].DOPlay();
+					// Restart, as ResetPlanet left each path completed, where play does nothing.
+					paths[i].DORestart();
 				}
 			} 
 			else{

@@ -22,6 +22,7 @@ namespace DG.Tweening
         public void DOPlay() { Create(); if (_tween != null && _tween.active) _tween.playing = !_tween.completed; }
         public void DOPause() { Create(); if (_tween != null) _tween.playing = false; }
         public void DOComplete() { Create(); if (_tween != null) _tween.Complete(); }
+        public void DORestart() { Create(); if (_tween != null) _tween.Restart(); }
 
         private void Create()
         {

@@ -71,6 +71,18 @@ namespace DG.Tweening
             Finish();
         }
 
+        /// <summary>Back to the start values and playing again, delay included; a killed tween stays dead.</summary>
+        internal void Restart()
+        {
+            if (!active) return;
+            completed = false;
+            playing = true;
+            _delayed = 0f;
+            _position = 0f;
+            _completedLoops = 0;
+            if (started) Apply(Evaluate(ease, 0f));
+        }
+
         private void Finish()
         {
             completed = true;

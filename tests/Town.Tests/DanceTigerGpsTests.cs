@@ -273,6 +273,27 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void TheEarthShownAfterTheShowsResetPlaysThePlanetPathsAgain()
+        {
+            using (var w = Load(typeof(BlackTigerBridgeGameController), Tiger.Concat(new[] { "_tigerGameStateController/_planetModelController/Moon=DG.Tweening.DOTweenPath " +
+                "{\"wps\":[{\"x\":1,\"y\":0,\"z\":0}],\"isLocal\":true,\"duration\":2,\"autoKill\":false}" }).ToArray()))
+            {
+                var game = Object.FindObjectOfType<BlackTigerBridgeGameController>();
+                var state = Field<TigerGameStateController>(game, "_tigerGameStateController");
+                var planet = Field<PlanetModelController>(state, "_planetModelController");
+                var moon = planet.transform.Find("Moon");
+                Field<AudioSource>(Field<TigerSoundController>(state, "_tigerSoundController"), "_tigerStart").clip = Clip("roar", 1f);
+                // The show starts with a reset of the planet, whose paths are then at their end.
+                Field<TigerStartController>(game, "_tigerStartController").OnStartFinished(null, EventArgs.Empty);
+                Assert.Equal(1f, moon.localPosition.x, 3);
+                // The tiger's disappearance shows the earth, which moves home in 5 s and starts the paths.
+                planet.ShowEarth(Vector3.zero);
+                Engine.Run(5.5f);
+                Assert.InRange(moon.localPosition.x, 0.1f, 0.9f);
+            }
+        }
+
+        [Fact]
         public void RotationTipsHidesTheArrowForAVisibleTargetElsePutsItWhereTheWayToTheTargetCrossesTheBorder()
         {
             using (var w = Load(typeof(BlackTigerBridgeGameController), Tiger))
