@@ -24,7 +24,7 @@ public class BravirenCameraRotCeshi : MonoBehaviour
         if (h != 0)
             transform.Rotate(Vector3.up, h, Space.Self);
         if (v != 0)
-            transform.Rotate(transform.right, -v, Space.Self);
+            transform.Rotate(transform.right, -v, Space.World);
 
     }
 }

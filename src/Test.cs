@@ -14,6 +14,6 @@ public class Test : MonoBehaviour
     void Update()
     {
         this.transform.position += this.transform.forward * 0.1f;
-        this.transform.Rotate(this.transform.forward, 1);
+        this.transform.Rotate(this.transform.forward, 1, Space.World);
     }
 }

@@ -70,6 +70,9 @@ namespace RENNOTIA.Town.GameBlackTigerBridge
             // Re-injects the clip events before the handlers are assigned.
             _tigerAnimator.InitAnimator();
 
+            // A tween left from the last show (the disappearance's shrink) is stopped, so its
+            // completion cannot hide the reset tiger.
+            _tigerTransform.DOKill();
             _tigerTransform.position = _tigerOriginPosition;
             _tigerTransform.localScale = _tigerOriginScale;
 
