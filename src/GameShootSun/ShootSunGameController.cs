@@ -349,6 +349,8 @@ namespace RENNOTIA.Town.GameShootSun
 		{
             _arrowNew = Instantiate(_arrowPrefab).GetComponent<ArrowHit>();
 			GetMaxSpeed();
+			// Hits come back to HandleArrowHit; an arrow that hits nothing is destroyed at the end of its life.
+			_arrowNew.Init(HandleArrowHit, Destroy, _heroCamera.transform, maxSpeed, maxFlyTime, -gravity, offsetShootHeight);
 			_arrowNew.transform.SetParent(_arrowLayer, false);
             // Sits in the bow under _arrowLayer, flipped 180 degrees on X, until release unparents
             // it.

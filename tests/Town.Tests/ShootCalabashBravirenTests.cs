@@ -2,7 +2,6 @@
 // Graph assets are not written: a test builds the states of the path it follows from the games' real actions.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using HedgehogTeam.EasyTouch;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
@@ -124,25 +123,34 @@ namespace Town.Tests
         }
 
         [Fact]
-        public void ShootTheSunTimesARestartedRoundFromTheRestart()
+        public void ShootTheSunWithTheCameraFlightCountsTheArrowsHitsAndTimesARestartedRoundFromTheRestart()
         {
-            using (var w = LoadGame("RENNOTIA.Town.GameShootSun.ShootSunGameController",
-                "=RENNOTIA.Town.GameShootSun.ShootSunGameController {\"_voiceoverClips\":[\"locate\",\"press\",\"release\",\"hit\",\"finish\"]}"))
+            using (var w = LoadGame("RENNOTIA.Town.GameShootSun.ShootSunGameController", "=RENNOTIA.Town.GameShootSun.ShootSunGameController " +
+                "{\"_voiceoverClips\":[\"locate\",\"press\",\"release\",\"hit\",\"finish\"],\"CountThreshold\":1,\"maxFlyDistance\":30,\"maxFlyTime\":3,\"gravity\":5}",
+                "_heroCamera/Bow", "_heroCamera/ShootPoint", "_arrowPrefab=RENNOTIA.Town.GameShootSun.ArrowHit", "addForce/_progressSlider/Fill=UnityEngine.UI.Image",
+                "Suns/Sun1=RENNOTIA.Town.GameShootSun.SunView", "Suns/Sun1/Sun=UnityEngine.BoxCollider {\"tag\":\"Sun\"}"))
             {
                 var game = Object.FindObjectOfType<ShootSunGameController>();
+                var sun = game.transform.Find("Suns/Sun1/Sun").GetComponent<Collider>();
                 var times = new List<float>();
                 game.GameEnded += (sender, e) => times.Add(e.Time);
-                // The hits' count, as the arrows' hits would set it.
-                var hits = typeof(ShootSunGameController).GetField("_shootedCount", BindingFlags.Instance | BindingFlags.NonPublic);
+                System.Action shootTheSun = () =>
+                {
+                    EasyTouch.Raise(EasyTouch.EvtType.On_TouchDown, new Gesture());
+                    w.Input("wait 1");
+                    EasyTouch.Raise(EasyTouch.EvtType.On_TouchUp, new Gesture());
+                    Object.FindObjectsOfType<ArrowHit>().Single(a => a.transform.parent == null).SendMessage("OnTriggerEnter", sun);
+                    w.Input("wait 0.1");
+                };
                 w.Input("wait 3");
-                hits.SetValue(game, game.CountThreshold);
+                shootTheSun();
+                Assert.Single(times);
                 w.Input("wait 10");
                 game.RestartGame();
-                w.Input("wait 1");
-                hits.SetValue(game, game.CountThreshold);
-                w.Input("wait 0.1");
+                shootTheSun();
                 Assert.Equal(2, times.Count);
                 Assert.InRange(times[1], 1f, 1.3f);
+                Assert.Empty(w.Faults);
             }
         }
 
