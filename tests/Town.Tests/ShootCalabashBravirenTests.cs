@@ -84,6 +84,95 @@ namespace Town.Tests
             }
         }
 
+        // Shoot the Sun played through its start: arrows of 10 a second at full charge, falling at 5 a second per second.
+        private static World PlayShootSun(ActionTask last, string lastEvent)
+        {
+            var w = LoadGame("RENNOTIA.Town.GameShootSun.ShootSunFSMController", "=RENNOTIA.Town.GameShootSun.ShootSunFSMController {\"maxFlyDistance\":30,\"maxFlyTime\":3,\"gravity\":5,\"HP\":100}",
+                "_heroCamera=UnityEngine.Skybox,CameraRot", "_heroCamera/Bow", "_heroCamera/ShootPoint", "_arrowPrefab=RENNOTIA.Town.GameShootSun.ArrowHit",
+                "addForce/_progressSlider/Fill=UnityEngine.UI.Image");
+            var game = Object.FindObjectOfType<ShootSunFSMController>();
+            Path(game.FSMController, new[] { "StartEvent", lastEvent }, new ShootSunInitAction(), new ShootSunStartAction(), last);
+            return w.Input("wait 0.1", "click _start", "wait 3");
+        }
+
+        [Fact]
+        public void AnArrowShotLevelNosesDownAsItFallsThroughItsLife()
+        {
+            using (var w = PlayShootSun(new ShootSunFinishAction(), "FinishEvent"))
+            {
+                var game = Object.FindObjectOfType<ShootSunFSMController>();
+                EasyTouch.Raise(EasyTouch.EvtType.On_TouchDown, new Gesture());
+                w.Input("wait 1");
+                EasyTouch.Raise(EasyTouch.EvtType.On_TouchUp, new Gesture());
+                var arrow = game.shootSunFactory.arrowHits.Single(a => a.gameObject.activeSelf).transform;
+                w.Input("wait 3");
+                Assert.False(float.IsNaN(arrow.rotation.w));
+                Assert.Equal(90f, arrow.eulerAngles.x, 1);
+            }
+        }
+
+        [Fact]
+        public void ShootTheSunReportsADefeatOnce()
+        {
+            using (var w = PlayShootSun(new ShootSunDefeatAction(), "DefeatEvent"))
+            {
+                Object.FindObjectOfType<ShootSunFSMController>().CurrentHP = 0;
+                w.Input("wait 3");
+                Assert.Single(w.ShellCalls, c => c.StartsWith("RaiseUserEvent(4, "));
+            }
+        }
+
+        [Fact]
+        public void ShootTheSunWithTheCameraFlightCountsTheArrowsHitsAndTimesARestartedRoundFromTheRestart()
+        {
+            using (var w = LoadGame("RENNOTIA.Town.GameShootSun.ShootSunGameController", "=RENNOTIA.Town.GameShootSun.ShootSunGameController " +
+                "{\"_voiceoverClips\":[\"locate\",\"press\",\"release\",\"hit\",\"finish\"],\"CountThreshold\":1,\"maxFlyDistance\":30,\"maxFlyTime\":3,\"gravity\":5}",
+                "_heroCamera/Bow", "_heroCamera/ShootPoint", "_arrowPrefab=RENNOTIA.Town.GameShootSun.ArrowHit", "addForce/_progressSlider/Fill=UnityEngine.UI.Image",
+                "Suns/Sun1=RENNOTIA.Town.GameShootSun.SunView", "Suns/Sun1/Sun=UnityEngine.BoxCollider {\"tag\":\"Sun\"}"))
+            {
+                var game = Object.FindObjectOfType<ShootSunGameController>();
+                var sun = game.transform.Find("Suns/Sun1/Sun").GetComponent<Collider>();
+                var times = new List<float>();
+                game.GameEnded += (sender, e) => times.Add(e.Time);
+                System.Action shootTheSun = () =>
+                {
+                    EasyTouch.Raise(EasyTouch.EvtType.On_TouchDown, new Gesture());
+                    w.Input("wait 1");
+                    EasyTouch.Raise(EasyTouch.EvtType.On_TouchUp, new Gesture());
+                    Object.FindObjectsOfType<ArrowHit>().Single(a => a.transform.parent == null).SendMessage("OnTriggerEnter", sun);
+                    w.Input("wait 0.1");
+                };
+                w.Input("wait 3");
+                shootTheSun();
+                Assert.Single(times);
+                w.Input("wait 10");
+                game.RestartGame();
+                shootTheSun();
+                Assert.Equal(2, times.Count);
+                Assert.InRange(times[1], 1f, 1.3f);
+                Assert.Empty(w.Faults);
+            }
+        }
+
+        [Fact]
+        public void TheSunCameraOnAnIPhoneTurnsItsParentToTheFirstCompassReading()
+        {
+            using (var w = LoadGame("RENNOTIA.Town.GameShootSun.ShootSunGameController", "Sky/Camera=RENNOTIA.Town.GameShootSun.SunCamera"))
+            {
+                var camera = Object.FindObjectOfType<SunCamera>();
+                Application.platform = RuntimePlatform.IPhonePlayer;
+                try
+                {
+                    camera.SetGyroEnable(true);
+                    w.Input("wait 0.1");
+                    Input.compass.magneticHeading = 90;
+                    w.Input("wait 0.1");
+                    Assert.Equal(90f, camera.transform.parent.localEulerAngles.y, 2);
+                }
+                finally { Application.platform = RuntimePlatform.Android; Input.compass.magneticHeading = 0; }
+            }
+        }
+
         [Fact]
         public void TheBowChargesWhileHeldAndAShortReleaseFiresTheDefaultShotAfterTheCooldown()
         {
@@ -215,6 +304,22 @@ namespace Town.Tests
         }
 
         [Fact]
+        public void CalabashPointerDownListenersGoOnTheObjectNamedAndTheCompassPanelStaysHidden()
+        {
+            using (var w = LoadGame("RENNOTIA.Town.GameCalabash.CalabashFSMGameController", ArCamera("VoidARCamera").Concat(new[] {
+                "Ui=RENNOTIA.Town.GameCalabash.CalabashUIControll", "Ui/Go=UnityEngine.UI.Image", "Compass=RENNOTIA.Town.GameCalabash.CompassControl" }).ToArray()))
+            {
+                var ui = Object.FindObjectOfType<CalabashUIControll>();
+                int presses = 0;
+                ui.AddPointerDownListen(ui.transform.Find("Go").gameObject, data => presses++);
+                w.Input("tap Go");
+                Assert.Equal(1, presses);
+                w.Input("wait 1");
+                Assert.False(Object.FindObjectOfType<CompassControl>().transform.Find("_compass").gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
         public void BravirenFillsTheCollectionSlotsThenTheKeySlotAndTheKeyOpensTheBox()
         {
             using (var w = LoadGame("RENNOTIA.Town.BravirenHouse.BravirenHouseFSMController_slam", ArCamera("VoidARCamera").Concat(new[] {
@@ -253,6 +358,25 @@ namespace Town.Tests
 
                 w.Input("click exitBtn");
                 Assert.Equal("Entry", w.ActiveScene);
+            }
+        }
+
+        [Fact]
+        public void BravirenGuideFingerStartsFromItsRestingPlaceUnderAMovedParent()
+        {
+            using (var w = LoadGame("RENNOTIA.Town.BravirenHouse.BravirenHouseFSMController_slam", ArCamera("VoidARCamera").Concat(new[] {
+                "xiangziObj=UnityEngine.Animator", "collectionUICtr=UnityEngine.UI.Image" }).ToArray()))
+            {
+                var game = Object.FindObjectOfType<BravirenHouseFSMController_slam>();
+                game.transform.position = new Vector3(1, 2, 3);
+                game.StartTimelineAsset.fixedDuration = 1;
+                Path(game.FSMController, new[] { "StartEvent", null }, new BravirenHouseInitAction_slam(), new BravirenHousePrepareAction_slam(), new BravirenHouseStartAction_slam());
+                w.Input("wait 0.1");
+                game.StartBtnListen();
+                w.Input("wait 1.5");
+                Assert.True(game.guideFinger.activeSelf);
+                // Its loop runs from where it rests to a tenth of a unit ahead.
+                for (int i = 0; i < 30; i++, Engine.Tick()) Assert.InRange(game.guideFinger.transform.localPosition.magnitude, 0f, 0.101f);
             }
         }
 
