@@ -71,7 +71,7 @@ namespace RENNOTIA.Town.ZhuluoBridge
             _count = 0;
             DinosuaAnim.SetInteger("dir",0);
 			DinosuaAnim.SetBool("isReset",true);
-            DinosuaAnim.SetInteger("SucceedState",0);
+            DinosuaAnim.SetInteger("SucceedState",_judging);
         }
 
 
@@ -118,7 +118,7 @@ namespace RENNOTIA.Town.ZhuluoBridge
                     if(currentToNextDis>nextBoxCenterToEdgeDis*1.2f){
                         if(!_isFail){
                             _isFail = true;
-                            DinosuaAnim.SetInteger("SucceedState",-1);
+                            DinosuaAnim.SetInteger("SucceedState",_fail);
                             DinosuaAnim.SetBool("isReset",false);
                         }	
                     }
@@ -148,7 +148,7 @@ namespace RENNOTIA.Town.ZhuluoBridge
                     // SucceedState is set once per game; later landings only add score.
                     if(!_isSucceed){
                         _isSucceed = true;
-                        DinosuaAnim.SetInteger("SucceedState",1);
+                        DinosuaAnim.SetInteger("SucceedState",_succeed);
                     }
                     
                 }
@@ -159,7 +159,7 @@ namespace RENNOTIA.Town.ZhuluoBridge
                     if (!_isFail)
                     {
                         _isFail = true;
-                        DinosuaAnim.SetInteger("SucceedState", -1);
+                        DinosuaAnim.SetInteger("SucceedState", _fail);
                         DinosuaAnim.SetBool("isReset", false);
                     }
                 }
