@@ -11,9 +11,8 @@ namespace RENNOTIA.Town.GameCalabash
         /// Each call appends a new PointerDown entry to the given object, so registering the same
         /// action twice makes it fire twice per press.
         /// </summary>
-        public void AddPointerDownListen(GameObject objName, UnityAction<BaseEventData> action)
+        public void AddPointerDownListen(GameObject obj, UnityAction<BaseEventData> action)
         {
-            GameObject obj = objName;
             // Reuses an existing EventTrigger so earlier entries on that object are kept.
             EventTrigger trigger = obj.GetComponent<EventTrigger>();
             if (trigger == null)
