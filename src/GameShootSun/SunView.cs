@@ -11,7 +11,7 @@ namespace RENNOTIA.Town.GameShootSun
         public GameObject Sun;
         public GameObject Effect;
 
-        private bool isBomb = false;
+        private bool isOrbiting = false;
         private float angleSpeed;
 
         public void ActiveSun(bool visible, bool isEffect = false)
@@ -19,7 +19,7 @@ namespace RENNOTIA.Town.GameShootSun
             Sun.SetActive(visible);
             Effect.SetActive(isEffect);
             // Only visible suns orbit; hiding a sun also stops its motion.
-            isBomb = visible;
+            isOrbiting = visible;
             angleSpeed = UnityEngine.Random.Range(0.05f, 0.2f);
             // Objects whose name ends in "out" get a lower top speed, 0.05 to 0.1 degrees per
             // frame instead of up to 0.2.
@@ -53,7 +53,7 @@ namespace RENNOTIA.Town.GameShootSun
 
         void Update()
         {
-            if (isBomb)
+            if (isOrbiting)
             {
                 // The step is per frame, not scaled by deltaTime, so orbit speed follows the frame
                 // rate.
