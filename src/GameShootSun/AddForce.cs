@@ -175,10 +175,10 @@ namespace RENNOTIA.Town.GameShootSun
                     _velocity++;
                     // Sight shrink is capped at step 6, so the scale never drops below 0.4 of the
                     // original. For example, velocity 3 gives a scale of 0.7.
-                    var math = _velocity >= 6 ? 6 : _velocity;
+                    var step = _velocity >= 6 ? 6 : _velocity;
                     
                     _frontSightImage.transform.localScale =
-                        _frontSightScale * (1f - (math / 10f));
+                        _frontSightScale * (1f - (step / 10f));
                 }
 
                 if (_velocity > 0)
