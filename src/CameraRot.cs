@@ -3,7 +3,7 @@ using UnityEngine;
 public class CameraRot : MonoBehaviour
 {
     private bool _gyinfo;
-    private Gyroscope go;
+    private Gyroscope gyro;
     private Vector3 offsetAngle;
     private Vector3 perfectAngle;
 
@@ -16,10 +16,10 @@ public class CameraRot : MonoBehaviour
     public void Init()
     {
         _gyinfo = SystemInfo.supportsGyroscope;
-        go = Input.gyro;
-        if (!go.enabled)
+        gyro = Input.gyro;
+        if (!gyro.enabled)
         {
-            go.enabled = true;
+            gyro.enabled = true;
         }
         perfectAngle = transform.localEulerAngles;
     }
@@ -27,7 +27,7 @@ public class CameraRot : MonoBehaviour
     {
         if (_gyinfo)
         {
-            Quaternion quaternion = go.attitude;
+            Quaternion quaternion = gyro.attitude;
             Vector3 angle = quaternion.eulerAngles;
             // Gyro attitude is right-handed; negating x and y, then turning 90 degrees about world
             // X, maps it into Unity's frame.
