@@ -75,10 +75,10 @@ namespace RENNOTIA.Town.GameCalabash
         {
             AudioSource tempSource = this.sourceManager.GetFreeAudioSource();
 
-            SingleClips source = this.clipManager.GetClips(audioName);
-            if (source != null)
+            SingleClips clips = this.clipManager.GetClips(audioName);
+            if (clips != null)
             {
-                source.Play(tempSource);
+                clips.Play(tempSource);
             }
             else
             {
@@ -89,10 +89,10 @@ namespace RENNOTIA.Town.GameCalabash
         {
             AudioSource tempSource = this.sourceManager.GetFreeAudioSource();
 
-            SingleClips source = this.clipManager.GetClips(audioName);
-            if (source != null)
+            SingleClips clips = this.clipManager.GetClips(audioName);
+            if (clips != null)
             {
-                source.PlayLoop(tempSource);
+                clips.PlayLoop(tempSource);
             }
             else
             {
@@ -104,10 +104,10 @@ namespace RENNOTIA.Town.GameCalabash
             // Kept in a field so BgmIsPlaying can read the source used for the music.
             BGMSource = this.sourceManager.GetBgmAudiSource();
 
-            SingleClips source = this.clipManager.GetClips(audioName);
-            if (source != null)
+            SingleClips clips = this.clipManager.GetClips(audioName);
+            if (clips != null)
             {
-                source.PlayLoop(BGMSource);
+                clips.PlayLoop(BGMSource);
             }
             else
             {

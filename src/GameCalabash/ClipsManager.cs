@@ -51,9 +51,9 @@ namespace RENNOTIA.Town.GameCalabash
             for (int i = 0; i < _tempClips.Length; i++)
             {
                 AudioClip tempClip = _tempClips[i];
-                SingleClips tempSource = new SingleClips(tempClip);
+                SingleClips singleClip = new SingleClips(tempClip);
                 clipName[i] = _tempClips[i].name;
-                singleClips[i] = tempSource;
+                singleClips[i] = singleClip;
             }
         }
         public SingleClips GetClips(string audioName)
