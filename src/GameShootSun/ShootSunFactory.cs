@@ -10,17 +10,17 @@ namespace RENNOTIA.Town.GameShootSun
     public class ShootSunFactory
     {
         public List<ArrowHit> arrowHits;
-        public GameObject tempPrefab;
+        public GameObject arrowPrefab;
         public Transform spawnTrans;
 
-        public void InitialArrowHit(GameObject obj, Transform spwan)
+        public void InitialArrowHit(GameObject prefab, Transform spawn)
         {
-            tempPrefab = obj;
-            spawnTrans = spwan;
+            arrowPrefab = prefab;
+            spawnTrans = spawn;
             arrowHits = new List<ArrowHit>();
             for (int i = 0; i < 4; i++)
             {
-                GameObject temp = GameObject.Instantiate(obj, spawnTrans.position, Quaternion.identity,spawnTrans);
+                GameObject temp = GameObject.Instantiate(prefab, spawnTrans.position, Quaternion.identity,spawnTrans);
                 temp.SetActive(false);
                 arrowHits.Add(temp.GetComponent<ArrowHit>());
             }
@@ -39,7 +39,7 @@ namespace RENNOTIA.Town.GameShootSun
 
             // When every arrow is active the pool grows by one, created at the origin with no
             // parent.
-            GameObject temp = GameObject.Instantiate(tempPrefab, Vector3.zero, Quaternion.identity);
+            GameObject temp = GameObject.Instantiate(arrowPrefab, Vector3.zero, Quaternion.identity);
             arrowHits.Add(temp.GetComponent<ArrowHit>());
             return temp.GetComponent<ArrowHit>();
         }
