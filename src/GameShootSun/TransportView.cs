@@ -13,7 +13,7 @@ namespace RENNOTIA.Town.GameShootSun
         public TransportTransition Transition;
 
         /// <summary>
-        /// Not read by the code shown here.
+        /// Not read anywhere in the code.
         /// </summary>
         public float Interval = 1;
 
