@@ -231,7 +231,7 @@ namespace RENNOTIA.Town.BravirenHouse
         #endregion
 
         /// <summary>
-        /// Hides the hint once it has been shown longer than maxHintTime; SetHitMessage sets that
+        /// Hides the hint once it has been shown longer than maxHintTime; SetHintMessage sets that
         /// limit and restarts the count.
         /// </summary>
         public void UpdateGame()
@@ -349,12 +349,12 @@ namespace RENNOTIA.Town.BravirenHouse
 
                         if (isCollectionFinish && !isKey)
                         {
-                            SetHitMessage(HintMessage.CollectionFinish);
+                            SetHintMessage(HintMessage.CollectionFinish);
                         }
 
                         if (!isCollectionFinish)
                         {
-                            SetHitMessage(HintMessage.ClickBox);
+                            SetHintMessage(HintMessage.ClickBox);
                         }
                     }
                     // Checked after the isFind block, so a tap with the key opens the box even
@@ -390,7 +390,7 @@ namespace RENNOTIA.Town.BravirenHouse
 
                     if (isKey)
                     {
-                        SetHitMessage(HintMessage.OpenBox);
+                        SetHintMessage(HintMessage.OpenBox);
                     }
                 }
             }
@@ -425,14 +425,14 @@ namespace RENNOTIA.Town.BravirenHouse
             {
                 collectionUICtr.SetKeyImg(tempSprite);
                 isKey = true;
-                SetHitMessage(HintMessage.OpenBox);
+                SetHintMessage(HintMessage.OpenBox);
             }
 
             bravirenAudioPlay.Play("braviren-unlock");
             isFind = true;
             if (isCollectionFinish && !isKey)
             {
-                SetHitMessage(HintMessage.CollectionFinish);
+                SetHintMessage(HintMessage.CollectionFinish);
             }
         }
 
@@ -461,7 +461,7 @@ namespace RENNOTIA.Town.BravirenHouse
 
         #endregion
 
-        internal void SetHitMessage(HintMessage hintMessage)
+        internal void SetHintMessage(HintMessage hintMessage)
         {
             // Repeating the hint that is already showing returns early, so its timer is not reset.
             if (hintObj.activeSelf && _hintMessage == hintMessage)
