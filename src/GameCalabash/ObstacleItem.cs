@@ -115,7 +115,7 @@ namespace RENNOTIA.Town.GameCalabash
                 _time = 0;
             }
             // Bomb and BigReward never spin.
-            if((int)CurrentState >= 2)
+            if((int)CurrentState >= (int)State.Panther)
             {
                 if(animals[(int)CurrentState] != null)
                 {
@@ -131,7 +131,7 @@ namespace RENNOTIA.Town.GameCalabash
             for(int i = 0; i < animals.Length; ++i)
             {
                 // The bomb sits 8 units lower than the other prefabs, matching SwitchState.
-                if(i == 0)
+                if(i == (int)State.Bomb)
                 {
                     if(animals[i] != null)
                     animals[i].transform.localPosition = new Vector3(0, -8, 0);
@@ -150,7 +150,7 @@ namespace RENNOTIA.Town.GameCalabash
             {
                 case State.Bomb:
                     SetState(State.Bomb, _bombPrefab);
-                    animals[0].transform.localPosition = new Vector3(0, -8, 0);
+                    animals[(int)State.Bomb].transform.localPosition = new Vector3(0, -8, 0);
                     break;
                 case State.BigReward:
                     SetState(State.BigReward, _bigRewardPrefab);
