@@ -181,7 +181,6 @@ namespace RENNOTIA.Town.GameShootSun
 
                 if (_velocity > 0)
                 {
-                    float clickTime = _velocity * Time.deltaTime;
                     _progressSlider.transform.GetChild(0).GetComponent<Image>().fillAmount = _velocity / 10f;
                 }
             }
