@@ -231,7 +231,7 @@ namespace RENNOTIA.Town.GameCalabash
                 }
                 // Called by name, so renaming DeactiveAddScore silently stops the popup from
                 // hiding.
-                base.Invoke("DeactiveAddScore", 1.0f);
+                Invoke("DeactiveAddScore", 1.0f);
             }
         }
     }
