@@ -108,10 +108,10 @@ namespace RENNOTIA.Town.QuavezaHouse
         /// <summary>
         /// Sets the first state and timeline; OnExecute plays it right after.
         /// </summary>
-        private void PrepareNewGame(TimelineAsset timelingAsset)
+        private void PrepareNewGame(TimelineAsset timelineAsset)
         {
             _currentPlayState = PlayState.start;
-            agent.PlayableDirector.playableAsset = timelingAsset;
+            agent.PlayableDirector.playableAsset = timelineAsset;
         }
     }
 }

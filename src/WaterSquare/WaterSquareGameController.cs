@@ -365,7 +365,7 @@ namespace RENNOTIA.Town.WaterSquare
             }
         }
 
-        private IEnumerator MoveGirlToWell(Transform wellTransform,TimelineAsset timeline,PlayingState currentPlayingSate)
+        private IEnumerator MoveGirlToWell(Transform wellTransform,TimelineAsset timeline,PlayingState playingState)
         {
             _girlRoot.transform.LookAt(wellTransform);
             _girlModelAnimator.SetBool("isWalk",true);
@@ -376,7 +376,7 @@ namespace RENNOTIA.Town.WaterSquare
             yield return new WaitForSeconds(3);
             
             _girlModelAnimator.SetBool("isWalk",false);
-            _currentPlayingState = currentPlayingSate;
+            _currentPlayingState = playingState;
             _playableDirector.playableAsset = timeline;
             _playableDirector.extrapolationMode = DirectorWrapMode.None;
             _playableDirector.Play();
