@@ -163,14 +163,12 @@ namespace RENNOTIA.Town.DanceBeat
 
         public HeartData GetHeartData(HeartExploder heartExploder)
         {
-            var heartData = _heartDatas.Find(x => x.HeartExplode == heartExploder);
-            return heartData;
+            return _heartDatas.Find(x => x.HeartExplode == heartExploder);
         }
 
         public HeartData GetHeartData(RectTransform heartFlyer)
         {
-            var heartData = _heartDatas.Find(x => x.HeartFlyer == heartFlyer);
-            return heartData;
+            return _heartDatas.Find(x => x.HeartFlyer == heartFlyer);
         }
 
         public void DestroyHeartData(HeartExploder heartExploder)
@@ -261,8 +259,7 @@ namespace RENNOTIA.Town.DanceBeat
 
         public HeartBonusData GetBonusData(HeartBonusExploder bonusExploder)
         {
-            var heartData = _bonusDatas.Find(x => x.HeartBonusExplode == bonusExploder);
-            return heartData;
+            return _bonusDatas.Find(x => x.HeartBonusExplode == bonusExploder);
         }
 
 

@@ -99,9 +99,9 @@ namespace RENNOTIA.Town.DanceBeat
         /// </summary>
         private Vector2 GetPosition2D(Vector3 position3D)
         {
-            var posVieport = _camera3D.WorldToViewportPoint(position3D);
+            var viewportPosition = _camera3D.WorldToViewportPoint(position3D);
 
-            return _camera2D.ViewportToScreenPoint(posVieport);
+            return _camera2D.ViewportToScreenPoint(viewportPosition);
         }
 
         private int GetIntScore(float score)
