@@ -30,10 +30,10 @@ namespace RENNOTIA.Town.RhythmGirl
             // Needs a SongPlayer with a Song on the same GameObject.
             GUI.Label(new Rect(0, 210, Screen.width, 50), GetComponent<SongPlayer>().Song.Name, TextStyle);
 
-            float n = GetComponent<GuitarGameplay>().GetNumNotesHit();
-            float m = GetComponent<GuitarGameplay>().GetNumNotesMissed();
-            float total = n + m;
-            float percent = Mathf.Floor(((n) / total) * 100);
+            float notesHit = GetComponent<GuitarGameplay>().GetNumNotesHit();
+            float notesMissed = GetComponent<GuitarGameplay>().GetNumNotesMissed();
+            float total = notesHit + notesMissed;
+            float percent = Mathf.Floor(((notesHit) / total) * 100);
         }
             
         protected void DrawBackToMainButton()

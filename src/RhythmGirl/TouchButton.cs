@@ -47,7 +47,7 @@ namespace RENNOTIA.Town.RhythmGirl
                 pointerDownEnt.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
                 pointerDownEnt.callback = new EventTrigger.TriggerEvent();
                 // Captures btnIndex declared inside the loop, so each button keeps its own index.
-                UnityEngine.Events.UnityAction<BaseEventData> astDown = arg0 =>
+                UnityEngine.Events.UnityAction<BaseEventData> onPointerDown = arg0 =>
                 {
                     var btnPressed = btnPresseds.Find(x => x.Index == btnIndex-1);
                     btnPressed.IsPressed = true;
@@ -56,14 +56,14 @@ namespace RENNOTIA.Town.RhythmGirl
                         OnButtonDown(btnIndex-1, EventArgs.Empty);
                     }
                 };
-                pointerDownEnt.callback.AddListener(astDown);
+                pointerDownEnt.callback.AddListener(onPointerDown);
 
                 trigger.triggers.Add(pointerDownEnt);
 
                 EventTrigger.Entry pointerUpEnt = new EventTrigger.Entry();
                 pointerUpEnt.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
                 pointerUpEnt.callback = new EventTrigger.TriggerEvent();
-                UnityEngine.Events.UnityAction<BaseEventData> astUp = arg0 =>
+                UnityEngine.Events.UnityAction<BaseEventData> onPointerUp = arg0 =>
                  {
                      var btnPressed = btnPresseds.Find(x => x.Index == btnIndex-1);
                      btnPressed.IsPressed = false;
@@ -72,7 +72,7 @@ namespace RENNOTIA.Town.RhythmGirl
                          OnButtonUp(btnIndex-1, EventArgs.Empty);
                      }
                  };
-                pointerUpEnt.callback.AddListener(astUp);
+                pointerUpEnt.callback.AddListener(onPointerUp);
 
                 trigger.triggers.Add(pointerUpEnt);
             }

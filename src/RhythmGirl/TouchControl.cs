@@ -39,15 +39,15 @@ namespace RENNOTIA.Town.RhythmGirl
                         Physics.Raycast(ray, out hit, 30);
                         if (hit.collider)
                         {
-                            int tmp;
+                            int buttonNumber;
                             // Names must be "StringButtonN" with no underscore: "StringButton2"
                             // gives 2 and index 1, while "StringButton_2" fails to parse.
-                            int.TryParse(hit.transform.name.Replace("StringButton", string.Empty), out tmp);
+                            int.TryParse(hit.transform.name.Replace("StringButton", string.Empty), out buttonNumber);
                             // 0 means the name did not parse, so touches on other colliders are
                             // ignored.
-                            if (tmp != 0)
+                            if (buttonNumber != 0)
                             {
-                                int index = tmp - 1;
+                                int index = buttonNumber - 1;
                                 SetButtonDict(Input.touches[i].fingerId, index);
                                 if (OnButtonDown != null)
                                 {
