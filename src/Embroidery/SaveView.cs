@@ -266,7 +266,7 @@ namespace RENNOTIA.Town.Embroidery
             Color[] texture0Colors = texture0.GetPixels();
             Color[] texture1Colors = texture1.GetPixels();
             int texture0ColorsLength = texture0Colors.Length;
-            var texture0ColorsRects = new Color[texture0ColorsLength];
+            var blendedColors = new Color[texture0ColorsLength];
             for (int i = 0; i < texture0ColorsLength; i++)
             {
                 Color texture0Color = texture0Colors[i];
@@ -295,11 +295,11 @@ namespace RENNOTIA.Town.Embroidery
                 var outAlpha = srcAlpha + dstFactor * texture0Color.a;
                 var outColor = (texture1Color * srcAlpha + texture0Color * texture0Color.a * dstFactor) / outAlpha;
                 outColor.a = outAlpha;
-                texture0ColorsRects[i] = outColor;
+                blendedColors[i] = outColor;
             }
 
             Texture2D texture = new Texture2D(texture0.width, texture1.height);
-            texture.SetPixels(texture0ColorsRects);
+            texture.SetPixels(blendedColors);
             texture.Apply();
 
             return texture;
@@ -319,7 +319,7 @@ namespace RENNOTIA.Town.Embroidery
             Color[] texture0Colors = texture0.GetPixels();
             Color[] texture1Colors = texture1.GetPixels();
             int texture0ColorsLength = texture0Colors.Length;
-            var texture0ColorsRects = new Color[texture0ColorsLength];
+            var blendedColors = new Color[texture0ColorsLength];
             for (int i = 0; i < texture0ColorsLength; i++)
             {
                 Color texture0Color = texture0Colors[i];
@@ -329,11 +329,11 @@ namespace RENNOTIA.Town.Embroidery
                 var outAlpha = srcAlpha + dstFactor * texture0Color.a;
                 var outColor = (texture1Color * srcAlpha + texture0Color * texture0Color.a * dstFactor) / outAlpha;
                 outColor.a = outAlpha;
-                texture0ColorsRects[i] = outColor;
+                blendedColors[i] = outColor;
             }
 
             Texture2D texture = new Texture2D(texture0.width, texture1.height);
-            texture.SetPixels(texture0ColorsRects);
+            texture.SetPixels(blendedColors);
             texture.Apply();
 
             return texture;
