@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zenject;
-using MyNamespace;
 using RENNOTIA.Town.Controllers;
 using RENNOTIA.Town.Installers;
 using RENNOTIA.Town.Presenters;

@@ -9,7 +9,7 @@ using Zenject;
 using static RENNOTIA.Town.Signals.SceneSignals;
 using UnityEngine;
 
-namespace MyNamespace
+namespace RENNOTIA.Town.Installers
 {
     /// <summary>
     /// 入口控制器依赖注入安装器

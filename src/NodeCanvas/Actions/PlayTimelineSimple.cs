@@ -25,31 +25,31 @@ namespace RENNOTIA.Town.NodeCanvas.Actions
 		/// </summary>
 		protected override void OnExecute()
 		{
-			this.agent.playableAsset = this.TargetTimeline.value;
-			this.agent.extrapolationMode = this.WrapMode;
-			this.agent.timeUpdateMode = this.TimeUpdateMode;
+			agent.playableAsset = TargetTimeline.value;
+			agent.extrapolationMode = WrapMode;
+			agent.timeUpdateMode = TimeUpdateMode;
 			// InitialTime is in seconds and becomes the director's start time; the director field
 			// takes a double.
-			this.agent.initialTime = (double)this.InitialTime;
-			this.agent.Play();
+			agent.initialTime = InitialTime;
+			agent.Play();
 		}
 
 		protected override void OnUpdate()
 		{
-			if (this.WaitUntilFinish)
+			if (WaitUntilFinish)
 			{
 				// Finishing compares elapsed task time with the asset's full duration and ignores
 				// InitialTime, so a start time of 2 on a 10 s timeline still waits 10 s.
-				if (this.elapsedTime >= this.agent.playableAsset.duration)
+				if (elapsedTime >= agent.playableAsset.duration)
 				{
-					this.EndAction();
+					EndAction();
 				}
 			}
 			else
 			{
 				// Without waiting, the action ends on its first update while the timeline keeps
 				// playing.
-				this.EndAction();
+				EndAction();
 			}
 		}
 
