@@ -80,14 +80,14 @@ namespace RENNOTIA.Town.Services
         /// </summary>
         public List<BusinessPoint> GetBusinessDatas()
         {
-            List<BusinessPoint> newPersonalPoints = null;
+            List<BusinessPoint> newBusinessPoints = null;
 
             // 判断是否在大陆镜中
             bool isInSelneTec = CheckIsInSelneTec();
             
             if (isInSelneTec)
             {
-                newPersonalPoints = new List<BusinessPoint>();
+                newBusinessPoints = new List<BusinessPoint>();
                 // Expects a JSON array of NativeBusinessData. Each type is a numeric string cast
                 // to BusinessType. A non-numeric type throws FormatException and ends the whole
                 // call.
@@ -102,7 +102,7 @@ namespace RENNOTIA.Town.Services
                             NativeBusinessData businessData = businessDatas[index];
                             // Host shops get a 150 active radius. The built-in points below leave
                             // ActiveRadius at 0 and never set Distance.
-                            newPersonalPoints.Add(new BusinessPoint()
+                            newBusinessPoints.Add(new BusinessPoint()
                             {
                                 PointType = TargetType.Business,
                                 BusinessType = (BusinessType)int.Parse(businessData.type),
@@ -121,7 +121,7 @@ namespace RENNOTIA.Town.Services
             else
             {
                 // Fixed points used when the device is outside that area, with PointIds 0 to 3.
-                newPersonalPoints = new List<BusinessPoint>()
+                newBusinessPoints = new List<BusinessPoint>()
                 {
                     new BusinessPoint()
                     {
@@ -170,7 +170,7 @@ namespace RENNOTIA.Town.Services
                 };
             }
 
-            return newPersonalPoints;
+            return newBusinessPoints;
         }
         
         public void GetCommentDatas()
