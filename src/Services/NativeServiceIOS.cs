@@ -10,7 +10,7 @@ namespace RENNOTIA.Town.Services
     public class NativeServiceIOS : INativeService
     {
         [DllImport("__Internal")]
-        private static extern void _savePhoto(string manifest);
+        private static extern void _savePhoto(string path);
 
         [DllImport("__Internal")]
         private static extern string _getWorkingActivate();
