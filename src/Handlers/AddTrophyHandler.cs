@@ -21,7 +21,7 @@ namespace RENNOTIA.Town.Handlers
             try
             {
                 // Invalid JSON is logged and rethrown, so the caller sees the failure; a missing
-                // TrackerId field yields 0.
+                // TrophyId field yields 0.
                 var parameter = JsonConvert.DeserializeObject<Parameter>(data);
                 _trophyService.AddTrophy(parameter.TrophyId);
             }
