@@ -131,7 +131,7 @@ namespace RENNOTIA.Town.Presenters
                 // other type closes the panel as its close button does, which restarts the tracker.
                 switch (_currentSelected.InteractiveType)
                 {
-                    case 1:
+                    case (int)InteractiveType.Game:
                         // 游戏
                         _gameService.EnterGame(_currentSelected.InteractiveId);
                         // EnterGame is called before the scene load so the game id is set when the
@@ -260,7 +260,7 @@ namespace RENNOTIA.Town.Presenters
 
                 // Only manifest type 1 belongs in the game list; the other lists filter on 6 and
                 // 2, so each item lands in at most one list.
-                if (interactiveItem.InteractiveType != 1)
+                if (interactiveItem.InteractiveType != (int)InteractiveType.Game)
                 {
                     continue;
                 }
@@ -315,7 +315,7 @@ namespace RENNOTIA.Town.Presenters
                 }
 
                 // Only manifest type 6 belongs in this list.
-                if (interactiveItem.InteractiveType != 6)
+                if (interactiveItem.InteractiveType != (int)InteractiveType.Discover)
                 {
                     continue;
                 }
@@ -367,7 +367,7 @@ namespace RENNOTIA.Town.Presenters
                 }
 
                 // Only manifest type 2 belongs in this list.
-                if (interactiveItem.InteractiveType != 2)
+                if (interactiveItem.InteractiveType != (int)InteractiveType.Video)
                 {
                     continue;
                 }
