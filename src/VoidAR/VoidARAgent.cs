@@ -359,18 +359,18 @@ namespace RENNOTIA.Town.VoidAR
 
             int idCount = -1;
             // The engine writes the number of tracked ids to idCount (left at -1 if nothing is
-            // written) and a comma-separated list of matched keys into temp.
+            // written) and a comma-separated list of matched keys into markerBytes.
             int[] ids = new int[10];
 
             int originType = -1;
             int texWidth = _externalTexture.Width;
             int texHeight = _externalTexture.Height;
-            byte[] temp = new byte[1024];
+            byte[] markerBytes = new byte[1024];
 
             if (Application.isMobilePlatform)
             {
                 _voidArService.GetMatchResult(IntPtr.Zero, ref texWidth, ref texHeight, ref originType, _vmMatrixData,
-                    temp, ref idCount, ids);
+                    markerBytes, ref idCount, ids);
             }
             else
             {
@@ -379,7 +379,7 @@ namespace RENNOTIA.Town.VoidAR
                 var colors = new Color32[_externalTexture.Width * _externalTexture.Height];
                 var pixels = System.Runtime.InteropServices.GCHandle.Alloc(colors, System.Runtime.InteropServices.GCHandleType.Pinned);
                 _voidArService.GetMatchResult(pixels.AddrOfPinnedObject(), ref texWidth, ref texHeight, ref originType,
-                    _vmMatrixData, temp, ref idCount, ids);
+                    _vmMatrixData, markerBytes, ref idCount, ids);
                 _backgroundTexture1.SetPixels32(colors);
                 _backgroundTexture1.Apply(false);
                 _backgroundRender.material.mainTexture = _backgroundTexture1;
@@ -389,7 +389,7 @@ namespace RENNOTIA.Town.VoidAR
             // The whole 1024-byte buffer is decoded, so trailing zero bytes remain in the last
             // key; Trim does not strip '\0', so comparisons rely on how the engine terminates the
             // list.
-            string markerData = System.Text.Encoding.UTF8.GetString(temp);
+            string markerData = System.Text.Encoding.UTF8.GetString(markerBytes);
             string[] split = markerData.Split(',');
             // An originType of -1 means no frame orientation was reported, and the background is
             // hidden.
