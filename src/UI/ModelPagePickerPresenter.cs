@@ -151,9 +151,9 @@ namespace RENNOTIA.Town.UI
         /// Objects without a picker item are ignored. An item not in the list gives index minus
         /// one, which clears the selection and darkens every dot.
         /// </summary>
-        public void OnSelectItem(GameObject obj)
+        public void OnSelectItem(GameObject selectedObject)
         {
-            var item = obj.GetComponent<ModelPagePickerItem>();
+            var item = selectedObject.GetComponent<ModelPagePickerItem>();
             if (item != null)
             {
                 UnSelectItemByIndex(_selectedIndex);
