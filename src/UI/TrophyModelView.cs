@@ -163,7 +163,7 @@ namespace RENNOTIA.Town.UI
 
         private void RotateModel(Gesture gesture)
         {
-            // Horizontal finger movement turns the model about the world up axis; the minus sign
+            // Horizontal finger movement turns the model about its own up axis; the minus sign
             // makes a rightward drag turn it clockwise when seen from above.
             ModelParent.Rotate(-Vector3.up * gesture.deltaPosition.x);
         }

@@ -343,8 +343,8 @@ namespace RENNOTIA.Town.VoidAR
 		}
 		
 		/// <summary>
-		/// Both path and file name go straight to native code without any directory prefix, unlike
-		/// the Android version.
+		/// Only the file name goes to native code, without any directory prefix; the path is not used,
+		/// unlike the Android version.
 		/// </summary>
 		public void StartVideoCapturing (MediaPath path, string videoFileName, int frameWidth, int frameHeight, int frameRate, int textureId)
 		{
