@@ -168,8 +168,7 @@ namespace RENNOTIA.Town.Services
         {
             int sum = weights.Sum(x => x.Weight);
             int lowerWeight = 0;
-            int randomWeight = 0;
-            randomWeight = UnityEngine.Random.Range(0, sum);
+            int randomWeight = UnityEngine.Random.Range(0, sum);
             for (int index = 0; index < weights.Count; index++)
             {
                 lowerWeight += weights[index].Weight;

@@ -191,12 +191,12 @@ namespace RENNOTIA.Town.Utils
         }
 
         /// <summary>
-        /// stringFormat receives {0} persistentDataPath, {1} projectId, {2} arg2. E.g.
+        /// stringFormat receives {0} persistentDataPath, {1} projectId, {2} fileName. E.g.
         /// "{0}/{1}/{2}" with 5 and "a.png" gives persistentDataPath/5/a.png as a file URL.
         /// </summary>
-        public static string FormatPersistentDataPath(string stringFormat, int projectId, string arg2)
+        public static string FormatPersistentDataPath(string stringFormat, int projectId, string fileName)
         {
-            return GetFileURL(string.Format(stringFormat, Application.persistentDataPath, projectId, arg2));
+            return GetFileURL(string.Format(stringFormat, Application.persistentDataPath, projectId, fileName));
         }
 
         /// <summary>
