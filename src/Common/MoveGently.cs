@@ -29,7 +29,7 @@ namespace RENNOTIA.Town.Common
         public void StopMoving()
         {
             count = 0;
-            Vector3 everyMoved = Vector3.zero;
+            everyMoved = Vector3.zero;
             moveAvailable = false;
         }
 

@@ -39,7 +39,7 @@ namespace RENNOTIA.Town.Common
 
             // Places the root at once with no easing, then points every LookAtCamera child at
             // _camera. The city value is ignored.
-            if (_updateRoot != null && _updateRoot != null)
+            if (_updateRoot != null)
             {
                 float city;
                 //通过Utility..GyroToUnity计算出UnityPoint

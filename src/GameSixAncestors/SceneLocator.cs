@@ -29,7 +29,7 @@ namespace RENNOTIA.Town.GameSixAncestors
             var camera = _camera.GetComponent<GyroCamera2>();
             camera.SetGyroEnable(true);
 
-            if (_updateRoot != null && _updateRoot != null)
+            if (_updateRoot != null)
             {
                 // 这个偏角没用到的
                 var sceneRotateY = 0f;
